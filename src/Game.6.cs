@@ -23,7 +23,7 @@ public partial class Game : MonoBehaviour {
     mask.AddComponent<Button>().onClick.AddListener(delegate {
       PlaySound(buttonSound);
       Destroy(newView);
-      ShowBetweenGames();
+      ShowBetweenGames(false, true);
     });
     mask.GetComponent<Button>().image = mask.GetComponent<Image>();
     mask.transform.SetParent(newView.transform, false);
@@ -223,7 +223,7 @@ public partial class Game : MonoBehaviour {
     button.AddComponent<Button>().onClick.AddListener(delegate {
       PlaySound(buttonSound);
       Destroy(newView);
-      ShowBetweenGames();
+      ShowBetweenGames(false, true);
     });
     button.GetComponent<Button>().image = button.GetComponent<Image>();
     button.transform.SetParent(wood.transform, false);

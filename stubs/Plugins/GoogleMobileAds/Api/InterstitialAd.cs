@@ -1,0 +1,50 @@
+// Stand-in for the Google Mobile Ads SDK's interstitial: a load succeeds at once; Show prints and
+// counts the ad, then closes it.
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    public class InterstitialAd
+    {
+        readonly string adUnitId;
+        bool loaded;
+
+        public InterstitialAd(string adUnitId)
+        {
+            this.adUnitId = adUnitId;
+        }
+
+        /// <summary>How many interstitials were shown.</summary>
+        public static int Shown { get; private set; }
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public void LoadAd(AdRequest request)
+        {
+            if (request == null)
+            {
+                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No request" });
+                return;
+            }
+            loaded = true;
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        public bool IsLoaded()
+        {
+            return loaded;
+        }
+
+        public void Show()
+        {
+            if (!loaded)
+                return;
+            loaded = false;
+            Shown++;
+            Console.WriteLine("Interstitial ad: " + adUnitId);
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

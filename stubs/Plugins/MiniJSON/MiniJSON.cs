@@ -1,0 +1,4 @@
+// Stand-in for the MiniJSON plugin: the game only names its namespace.
+namespace MiniJSON
+{
+}

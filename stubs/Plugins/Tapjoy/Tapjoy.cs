@@ -1,0 +1,4 @@
+// Stand-in for the Tapjoy SDK: the game only names its namespace.
+namespace Tapjoy
+{
+}
