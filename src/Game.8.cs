@@ -294,6 +294,7 @@ public partial class Game : MonoBehaviour
         _tick = 0;
         _move = 0;
         _runs = SecurityPlayerPrefs.GetInt("Runs", 5);
+        _suits = _runs;
         _rows = 7;
         
         _paused = true;

@@ -95,7 +95,7 @@ public partial class Game : MonoBehaviour
     void UpdateLeaderboard ()
     {
         if (Social.localUser.authenticated) {
-            Social.Active.ReportScore (SecurityPlayerPrefs.GetInt ("BestScore", 0), "LEADERBOARD_ID_PLACEHOLDER", (bool success) => {
+            Social.Active.ReportScore (SecurityPlayerPrefs.GetInt ("BestScore", 0), "YOUR_LEADERBOARD_ID", (bool success) => {
                 if (success)
                     Debug.Log ("ReporotScore: Success");
                 else

@@ -46,6 +46,12 @@ public abstract class Table : IDisposable
 		return Scene.All().First(g => g.name == pile && g.activeInHierarchy).GetComponentsBelow<Card>();
 	}
 
+	/// <summary>The runs left, as the stock shows them.</summary>
+	protected static string StockRuns()
+	{
+		return Scene.All().First(g => g.name == "Stock").GetComponentInChildren<UnityEngine.UI.Text>().text;
+	}
+
 	protected static bool FaceUp(Card card) { return card.transform.GetChild(1).gameObject.activeSelf; }
 
 	protected static Component Clickable(string name)
@@ -64,6 +70,17 @@ public abstract class Table : IDisposable
 	{
 		Player.Tap(c);
 		Player.Frames(1);
+	}
+
+	/// <summary>What the game and the stand-ins print on standard output while the action runs.</summary>
+	protected static string Printed(Action action)
+	{
+		TextWriter console = Console.Out;
+		StringWriter printed = new StringWriter();
+		Console.SetOut(printed);
+		try { action(); }
+		finally { Console.SetOut(console); }
+		return printed.ToString();
 	}
 }
 
