@@ -57,10 +57,17 @@ public partial class Game : MonoBehaviour
         {
             BinaryFormatter bf = new BinaryFormatter();
             // The binder must be set before Deserialize so that each type name in the file is
-            // checked before it is bound.
+            // checked before it is bound; a refused save is dropped like a missing one.
             bf.Binder = new PlayInfoBinder();
             FileStream stream = File.Open(file, FileMode.Open);
-            playInfo = (PlayInfo)bf.Deserialize(stream);
+            try
+            {
+                playInfo = (PlayInfo)bf.Deserialize(stream);
+            }
+            catch (SerializationException)
+            {
+                playInfo = null;
+            }
             stream.Close();
         }
         else

@@ -296,8 +296,9 @@ public partial class Game : MonoBehaviour
         text.transform.localPosition = new Vector3(0, y, 0f);
 
         // This is evaluated after UpdateResult has already written the streak values, so it reads
-        // the post-win numbers. A streak of 1 never counts as a new best.
-        bool newWinningStreak = SecurityPlayerPrefs.GetInt("WinningStreak", 0) > 1 && SecurityPlayerPrefs.GetInt("LongestWinningStreak", 0) < SecurityPlayerPrefs.GetInt("WinningStreak", 0);
+        // the post-win numbers: the streak is a new best when the longest streak is now this one.
+        // A streak of 1 never counts as a new best.
+        bool newWinningStreak = SecurityPlayerPrefs.GetInt("WinningStreak", 0) > 1 && SecurityPlayerPrefs.GetInt("LongestWinningStreak", 0) <= SecurityPlayerPrefs.GetInt("WinningStreak", 0);
         if (newWinningStreak)
         {
             line = new GameObject();

@@ -16,4 +16,12 @@ public class LeaderboardTests : Table
 		Assert.Contains("Leaderboard YOUR_LEADERBOARD_ID: 1234", printed);
 		Assert.Equal("True", PlayerPrefs.GetString("Authenticated", ""));
 	}
+
+	[Fact]
+	public void SignInAtLaunchOnlyAfterAnEarlierSuccess()
+	{
+		Assert.DoesNotContain("signed in", Printed(() => Launch()));
+		PlayerPrefs.SetString("Authenticated", "True");
+		Assert.Contains("Play Games: signed in", Printed(() => Launch()));
+	}
 }

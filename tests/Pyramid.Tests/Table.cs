@@ -52,6 +52,31 @@ public abstract class Table : IDisposable
 		return Scene.All().First(g => g.name == "Stock").GetComponentInChildren<UnityEngine.UI.Text>().text;
 	}
 
+	protected static Card At(int x, int y)
+	{
+		return Cards("Pyramid").Single(c => c.x == x && c.y == y);
+	}
+
+	/// <summary>A number the screen shows after its label, e.g. Number("Score") for "Score : 1,050".</summary>
+	protected static int Number(string label)
+	{
+		return int.Parse(System.Text.RegularExpressions.Regex.Match(Screen(), label + @" : ([0-9,]+)").Groups[1].Value.Replace(",", ""));
+	}
+
+	/// <summary>What an action changes the score by, less the 2 points the clock takes each tenth second.</summary>
+	protected static int Gain(Action action)
+	{
+		int score = Number("Score"), tenths = Seconds() / 10;
+		action();
+		return Number("Score") - score + 2 * (Seconds() / 10 - tenths);
+	}
+
+	protected static int Seconds()
+	{
+		var time = System.Text.RegularExpressions.Regex.Match(Screen(), @"Time : (\d+):(\d\d)");
+		return int.Parse(time.Groups[1].Value) * 60 + int.Parse(time.Groups[2].Value);
+	}
+
 	protected static bool FaceUp(Card card) { return card.transform.GetChild(1).gameObject.activeSelf; }
 
 	protected static Component Clickable(string name)
@@ -70,6 +95,56 @@ public abstract class Table : IDisposable
 	{
 		Player.Tap(c);
 		Player.Frames(1);
+	}
+
+	/// <summary>A tap outside the panel on top: on its full-screen backdrop.</summary>
+	protected static void TapOutside()
+	{
+		Tap(Player.Clickables().Last(c => ((RectTransform)c.transform).rect.width >= 750));
+	}
+
+	/// <summary>A tap on the unnamed hit area of a settings row, found by the row's label.</summary>
+	protected static void TapRow(string label)
+	{
+		float y = Scene.All().Last(g => g.activeInHierarchy && g.GetComponent<UnityEngine.UI.Text>()?.text == label).transform.position.y;
+		Tap(Player.Clickables().Last(c => Player.Name(c) == "New Game Object" && c.transform.position.y == y));
+	}
+
+	protected static T Field<T>(Game game, string name)
+	{
+		return (T)typeof(Game).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(game);
+	}
+
+	/// <summary>The pyramid card the hint lit, or null.</summary>
+	protected static Card Lit()
+	{
+		return Cards("Pyramid").LastOrDefault(c => c.Highlight.enabled);
+	}
+
+	protected static bool DrawLit()
+	{
+		return Clickable("DRAW").transform.GetChild(1).GetComponent<UnityEngine.UI.Image>().enabled;
+	}
+
+	/// <summary>Plays by the game's own hint (menu 4): taps the lit card, or DRAW when it is lit, until neither is.</summary>
+	protected static void PlayByHints(int moves = 500)
+	{
+		for (int i = 0; i < moves && Cards("Pyramid").Count > 0; i++)
+		{
+			Tap("btn_04");
+			if (Lit() == null && !DrawLit())
+			{
+				// The menu does nothing while cards still move, as after a recycle.
+				Player.Frames(1);
+				Tap("btn_04");
+			}
+			if (Lit() != null)
+				Tap(Lit());
+			else if (DrawLit())
+				Tap("DRAW");
+			else
+				return;
+		}
 	}
 
 	/// <summary>What the game and the stand-ins print on standard output while the action runs.</summary>
