@@ -98,7 +98,7 @@ public static class Player
 		Image image = c.GetComponent<Image>();
 		if (image == null || image.sprite == null)
 			image = Images(c.gameObject).LastOrDefault(i => i.enabled && i.sprite != null);
-		return image != null && image.sprite != null ? image.sprite.name : c.gameObject.name;
+		return image != null && image.sprite != null && !string.IsNullOrEmpty(image.sprite.name) ? image.sprite.name : c.gameObject.name;
 	}
 
 	static IEnumerable<Image> Images(GameObject go)

@@ -37,6 +37,7 @@ namespace UnityEngine
 						texture.LoadImage(File.ReadAllBytes(file));
 						asset = texture;
 						loaded[file + "#sprite"] = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+						loaded[file + "#sprite"].name = name;
 						break;
 					case ".ttf": asset = new Font { name = name }; break;
 					case ".mat": asset = new Material { name = name }; break;
@@ -89,7 +90,7 @@ namespace UnityEngine
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, rect = rect, name = texture.name };
+			return new Sprite { texture = texture, rect = rect };
 		}
 	}
 

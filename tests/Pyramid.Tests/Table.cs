@@ -23,7 +23,7 @@ public abstract class Table : IDisposable
 		Scene.Errors.Clear();
 	}
 
-	public void Dispose()
+	public virtual void Dispose()
 	{
 		Scene.Unload();
 		Directory.Delete(Data, true);
