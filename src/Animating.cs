@@ -62,14 +62,9 @@ public class Animating : MonoBehaviour
 		{
 			if (_move_timer == 0 && _move_delay <= 0)
 				_move_from = transform.localPosition;
-			if (_move_delay > 0)
+			float t = Progress(ref _move_delay, ref _move_timer, _move_duration);
+			if (t >= 0)
 			{
-				_move_delay -= Time.deltaTime;
-			}
-			else
-			{
-				_move_timer = Mathf.Min(_move_timer + Time.deltaTime, _move_duration);
-				float t = _move_duration > 0 ? _move_timer / _move_duration : 1;
 				transform.localPosition = _move_from + (_move_to - _move_from) * t;
 				_moving = t < 1;
 			}
@@ -77,25 +72,32 @@ public class Animating : MonoBehaviour
 
 		if (_rotating)
 		{
-			_rotate_timer = Mathf.Min(_rotate_timer + Time.deltaTime, _rotate_duration);
-			float t = _rotate_duration > 0 ? _rotate_timer / _rotate_duration : 1;
+			float none = 0;
+			float t = Progress(ref none, ref _rotate_timer, _rotate_duration);
 			transform.localRotation = Quaternion.Euler(0, 0, _rotate_from + _rotate_by * t);
 			_rotating = t < 1;
 		}
 
 		if (_popping)
 		{
-			if (_pop_delay > 0)
+			float t = Progress(ref _pop_delay, ref _pop_timer, _pop_duration);
+			if (t >= 0)
 			{
-				_pop_delay -= Time.deltaTime;
-			}
-			else
-			{
-				_pop_timer = Mathf.Min(_pop_timer + Time.deltaTime, _pop_duration);
-				float t = _pop_duration > 0 ? _pop_timer / _pop_duration : 1;
 				transform.localScale = Vector3.one * (_pop_scale * t);
 				_popping = t < 1;
 			}
 		}
+	}
+
+	// How far a motion has run, from 0 to 1, once its delay has passed; -1 while it still waits.
+	static float Progress(ref float delay, ref float timer, float duration)
+	{
+		if (delay > 0)
+		{
+			delay -= Time.deltaTime;
+			return -1;
+		}
+		timer = Mathf.Min(timer + Time.deltaTime, duration);
+		return duration > 0 ? timer / duration : 1;
 	}
 }

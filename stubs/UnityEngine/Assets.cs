@@ -49,14 +49,11 @@ namespace UnityEngine
 			return type.IsInstanceOfType(asset) ? asset : null;
 		}
 
+		/// <summary>The assets of the file at the path: a picture holds one sprite.</summary>
 		public static T[] LoadAll<T>(string path) where T : Object
 		{
 			T one = Load<T>(path);
-			if (one != null) return new[] { one };
-			string folder = Path.Combine(Root, path);
-			if (!Directory.Exists(folder)) return new T[0];
-			return Directory.GetFiles(folder).OrderBy(f => f)
-				.Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)))).Where(a => a != null).ToArray();
+			return one != null ? new[] { one } : new T[0];
 		}
 	}
 

@@ -18,16 +18,13 @@ namespace GoogleMobileAds.Api
         public static int Shown { get; private set; }
 
         public event EventHandler<EventArgs> OnAdLoaded;
+#pragma warning disable CS0067 // raised only when a load fails, which here it never does
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+#pragma warning restore CS0067
         public event EventHandler<EventArgs> OnAdClosed;
 
         public void LoadAd(AdRequest request)
         {
-            if (request == null)
-            {
-                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No request" });
-                return;
-            }
             loaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
