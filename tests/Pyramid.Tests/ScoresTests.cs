@@ -15,7 +15,7 @@ public class ScoresTests : Table
 	[Fact]
 	public void ScoresListsTheTenBestLightsTodaysLatestAndResets()
 	{
-		DateTime today = DateTime.UtcNow.AddMinutes(-5), old = new DateTime(2025, 3, 1, 10, 0, 0);
+		DateTime today = DateTime.UtcNow.AddSeconds(-2), old = new DateTime(2025, 3, 1, 10, 0, 0);
 		string records = string.Join("|", Enumerable.Range(1, 11).Select(i => (1000 * i) + "@" + old.AddDays(i)));
 		PlayerPrefs.SetString("Records", records + "|2500@" + today + "|");
 		Launch();
