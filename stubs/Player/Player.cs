@@ -146,7 +146,7 @@ public static class Player
 		return Camera.main.WorldToScreenPoint(c.transform.position);
 	}
 
-	/// <summary>The screen as text: the active texts, then the clickables numbered with their positions.</summary>
+	/// <summary>The screen as text: the active texts, then the clickables numbered with their positions, lit ones marked.</summary>
 	public static string Show()
 	{
 		StringBuilder screen = new StringBuilder("Texts:\n");
@@ -161,8 +161,15 @@ public static class Player
 		for (int i = 0; i < clickables.Count; i++)
 		{
 			Vector3 at = clickables[i].transform.position;
-			screen.Append(string.Format(CultureInfo.InvariantCulture, "  {0}. {1} ({2:0}, {3:0})\n", i + 1, Name(clickables[i]), at.x, at.y));
+			screen.Append(string.Format(CultureInfo.InvariantCulture, "  {0}. {1} ({2:0}, {3:0}){4}\n", i + 1, Name(clickables[i]), at.x, at.y, Lit(clickables[i]) ? " lit" : ""));
 		}
 		return screen.ToString();
+	}
+
+	/// <summary>Whether a clickable's Highlight child image is shown, as a hint or a drag lights it.</summary>
+	static bool Lit(Component c)
+	{
+		return Enumerable.Range(0, c.transform.childCount).Select(c.transform.GetChild)
+			.Any(t => t.gameObject.name == "Highlight" && t.gameObject.activeInHierarchy && t.GetComponent<Image>() is Image image && image.enabled);
 	}
 }

@@ -6,7 +6,7 @@ using Xunit;
 public class ClockTests : Table
 {
 	[Fact]
-	public void ClockRunsWhilePlayingCostsTwoPointsATenthSecondAndSaves()
+	public void ClockRunsWhilePlayingNotWhilePausedCostsTwoPointsATenthSecondAndSaves()
 	{
 		Launch(2);
 		Player.Frames(5);
@@ -19,6 +19,12 @@ public class ClockTests : Table
 		Assert.Equal(10, Seconds());
 		Assert.Equal(48, Number("Score"));
 		Assert.True(File.Exists(save));
+
+		Player.Execute("pause");
+		Player.Frames(30);
+		Player.Execute("resume");
+		Assert.Equal(10, Seconds());
+		Assert.Equal(48, Number("Score"));
 
 		Tap("btn_03");
 		Player.Frames(20);

@@ -12,8 +12,8 @@ public class HintTests : Table
 		Assert.True(Lit() != null || DrawLit());
 
 		Tap("btn_04");
-		Card[] lit = Cards("Pyramid").Concat(Cards("Stock")).Concat(Cards("Waste")).Where(c => c.Highlight.enabled).ToArray();
-		Assert.True(lit.Length == 1 ? lit[0].Rank == 13 : lit.Sum(c => c.Rank) == 13);
+		int[] lit = Screen().Split('\n').Where(l => l.EndsWith(" lit")).Select(l => int.Parse(l.Trim().Split(' ')[1].Split('_')[0])).ToArray();
+		Assert.True(lit.Length == 1 ? lit[0] == 13 : lit.Sum() == 13);
 
 		PlayByHints();
 		Assert.NotEmpty(Cards("Pyramid"));
