@@ -465,7 +465,7 @@ public partial class Game : MonoBehaviour
                         continue;
                 }
                 
-                Utilities.AddNotification(id , (long)(CT - DateTime.UtcNow).TotalSeconds, PROJECT_NAME, ST);
+                Utilities.AddNotification(id , (long)(CT - DateTime.Now).TotalSeconds, PROJECT_NAME, ST);
             }
             
             // Sent only after all reminders and holidays are queued.

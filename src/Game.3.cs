@@ -279,9 +279,8 @@ public partial class Game : MonoBehaviour
 			// Places the three run buttons 100 apart, ending at the toggle column: s = 0, 1, 2
 			// gives x = 40, 140, 240.
 			transparent.transform.localPosition = new Vector3(240 - 100 * (2- s), ((lines-1) / 2.0f - line) * 100, 0);
-			// The highlight reads the saved "Runs" value with a default of 5, while the tap check
-			// above compares against _suits. The two can disagree until a game is started with the
-			// saved value.
+			// The highlight reads the saved "Runs" value with a default of 5: the count the game in
+			// play was dealt with, which StartGame and LoadGame keep in _suits for the tap check above.
 			if (SecurityPlayerPrefs.GetInt("Runs", 5) == c) {
 				transparent.GetComponent<Image>().color = Color.yellow;
 			}

@@ -165,9 +165,10 @@ public partial class Game : MonoBehaviour {
       j ++;
     }
 
-    // The j > 0 check avoids calling ElementAt on an empty dictionary, which would throw. The
-    // comparison is strictly after midnight today, so only a score set today gets the highlight.
-    if (j > 0 && _records.ElementAt(selected).Key > DateTime.Today) {
+    // The j > 0 check avoids calling ElementAt on an empty dictionary, which would throw. The UTC
+    // key is compared as local time, strictly after local midnight today, so only a score set
+    // today gets the highlight.
+    if (j > 0 && _records.ElementAt(selected).Key.ToLocalTime() > DateTime.Today) {
       line = new GameObject();
       line.AddComponent<Image>().sprite = Resources.Load<Sprite>("Images/highlight");
       line.GetComponent<Image>().type = Image.Type.Sliced;

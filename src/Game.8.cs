@@ -143,6 +143,7 @@ public partial class Game : MonoBehaviour
         _tick = playInfo.tick;
         _move = playInfo.move;
         _runs = playInfo.runs;
+        _suits = SecurityPlayerPrefs.GetInt("Runs", 5);
 
         _paused = true;
         _started = playInfo.move > 0 ? true : false;

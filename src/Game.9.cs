@@ -31,10 +31,8 @@ public partial class Game : MonoBehaviour
 
         SecurityPlayerPrefs.SetString ("Records", text);
 
-        // A cleared round counts both as a play and as a win. Each counter is read, incremented
-        // and written back, so missing keys start from 0.
-        SecurityPlayerPrefs.SetInt ("PlayCount", SecurityPlayerPrefs.GetInt ("PlayCount", 0) + 1);
-
+        // A cleared round counts as a win; Resume already counted it as a play at its first move.
+        // The counter is read, incremented and written back, so a missing key starts from 0.
         SecurityPlayerPrefs.SetInt ("WinCount", SecurityPlayerPrefs.GetInt ("WinCount", 0) + 1);
 
         // The total is kept as a long so that summing many int scores cannot overflow int.

@@ -27,4 +27,15 @@ public class NotificationTests : Table
 		}
 		Assert.Equal(reminders.Length + holidays.Length, NotificationService.Pending.Count);
 	}
+
+	[Fact]
+	public void HolidaysFallFromNoonToEightPmLocalOffUtc()
+	{
+		Zone("Pacific/Kiritimati");
+		Launch();
+		NotificationService.Pending.Clear();
+		Player.Execute("pause");
+		for (int id = 101; id <= 107; id++)
+			Assert.InRange(NotificationService.Pending[id].FireTime.TimeOfDay.TotalHours, 11.99, 20.01);
+	}
 }

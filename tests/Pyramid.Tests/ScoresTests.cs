@@ -12,6 +12,14 @@ public class ScoresTests : Table
 		Tap("SCORES");
 	}
 
+	/// <summary>Whether the highlight lies on the record's row.</summary>
+	static bool Lit(DateTime record)
+	{
+		Text when = Scene.All().Single(g => g.activeInHierarchy && g.GetComponent<Text>()?.text == record.ToString()).GetComponent<Text>();
+		return Scene.All().Any(g => g.activeInHierarchy && g.GetComponent<Image>()?.sprite?.name == "highlight"
+			&& g.transform.parent == when.transform.parent && g.transform.position.y == when.transform.position.y);
+	}
+
 	[Fact]
 	public void ScoresListsTheTenBestLightsTodaysLatestAndResets()
 	{
@@ -26,15 +34,25 @@ public class ScoresTests : Table
 			Assert.Contains(score.ToString("N0"), screen);
 		Assert.DoesNotContain(2000.ToString("N0"), screen);
 		Assert.Contains(today.ToString(), screen);
-		Text latest = Scene.All().Single(g => g.activeInHierarchy && g.GetComponent<Text>()?.text == today.ToString()).GetComponent<Text>();
-		Assert.Contains(Scene.All(), g => g.activeInHierarchy && g.GetComponent<Image>()?.sprite?.name == "highlight"
-			&& g.transform.parent == latest.transform.parent && g.transform.position.y == latest.transform.position.y);
+		Assert.True(Lit(today));
 
 		Tap("RESET");
 		Assert.Contains("Are you sure to remove all records?", Screen());
 		Tap("REMOVE NOW");
 		Assert.DoesNotContain(11000.ToString("N0"), Screen());
 		Assert.Equal("", PlayerPrefs.GetString("Records", null));
+	}
+
+	[Fact]
+	public void TodaysRecordIsLitOffUtc()
+	{
+		// Kept in UTC, a record set after local midnight there reads as yesterday's.
+		Zone("Pacific/Kiritimati");
+		DateTime won = (DateTime.Today + (DateTime.Now - DateTime.Today) / 2).ToUniversalTime();
+		PlayerPrefs.SetString("Records", "2500@" + won + "|");
+		Launch();
+		OpenScores();
+		Assert.True(Lit(won));
 	}
 
 	[Fact]

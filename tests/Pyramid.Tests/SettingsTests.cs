@@ -28,6 +28,12 @@ public class SettingsTests : Table
 		Assert.DoesNotContain("Change Stock Runs", Screen());
 		Assert.Equal(3, PlayerPrefs.GetInt("Runs", 0));
 		Assert.Equal(24, Cards("Stock").Count);
+
+		Tap("DRAW");
+		Launch();
+		Tap("btn_01");
+		Tap("3");
+		Assert.DoesNotContain("Change Stock Runs", Screen());
 		Assert.Empty(Scene.Errors);
 	}
 

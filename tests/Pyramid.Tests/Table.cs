@@ -14,6 +14,7 @@ using Xunit;
 public abstract class Table : IDisposable
 {
 	protected readonly string Data = Path.Combine(Path.GetTempPath(), "pyramid-tests", Guid.NewGuid().ToString("N"));
+	static readonly string zone = Environment.GetEnvironmentVariable("TZ");
 
 	protected Table()
 	{
@@ -27,6 +28,14 @@ public abstract class Table : IDisposable
 	{
 		Scene.Unload();
 		Directory.Delete(Data, true);
+		Zone(zone);
+	}
+
+	/// <summary>Puts the machine's local time in that time zone (TZ) until the test ends.</summary>
+	protected static void Zone(string id)
+	{
+		Environment.SetEnvironmentVariable("TZ", id);
+		TimeZoneInfo.ClearCachedData();
 	}
 
 	/// <summary>Launches the game (again, on the same saved data) and lets the deal finish.</summary>
