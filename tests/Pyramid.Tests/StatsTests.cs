@@ -31,15 +31,4 @@ public class StatsTests : Table
 		Assert.Contains("Best Score\n  0", screen);
 		Assert.False(PlayerPrefs.HasKey("BestTime"));
 	}
-
-	[Fact]
-	public void AGameWonCountsOnceAsPlayed()
-	{
-		Launch(2);
-		PlayByHints();
-		Player.Frames(4);
-		Tap("STATS");
-		Assert.Contains("Games Played\n  1", Screen());
-		Assert.Contains("Win Rate\n  " + 1f.ToString("P0"), Screen());
-	}
 }

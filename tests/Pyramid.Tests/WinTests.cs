@@ -6,7 +6,7 @@ using Xunit;
 public class WinTests : Table
 {
 	[Fact]
-	public void WinCelebratesThenShowsAndSavesTheResult()
+	public void WinCelebratesThenShowsAndSavesTheResultCountedOnceAsPlayed()
 	{
 		Launch(2);
 		PlayByHints();
@@ -27,6 +27,11 @@ public class WinTests : Table
 		Assert.Equal(seconds.ToString(), PlayerPrefs.GetString("BestTime", ""));
 		Assert.Equal(1, PlayerPrefs.GetInt("WinningStreak", 0));
 		Assert.Equal(1, PlayerPrefs.GetInt("LongestWinningStreak", 0));
+
+		Tap("STATS");
+		Assert.Contains("Games Played\n  1", Screen());
+		Assert.Contains("Win Rate\n  " + 1f.ToString("P0"), Screen());
+		Tap("bt_close");
 
 		int shown = InterstitialAd.Shown;
 		Tap("REPLAY");
