@@ -433,7 +433,7 @@ public class Card : MonoBehaviour, IDragHandler, IEndDragHandler, IBeginDragHand
     {
         // A tap is ignored while any animation on this card or the game is running, so pairing
         // cannot start twice.
-        if (_draging || _lerping || _back || _popping)
+        if (_draging || _lerping || _moving || _back || _popping)
         {
             return;
         }

@@ -57,18 +57,22 @@ public partial class Game : MonoBehaviour
         {
             BinaryFormatter bf = new BinaryFormatter();
             // The binder must be set before Deserialize so that each type name in the file is
-            // checked before it is bound; a refused save is dropped like a missing one.
+            // checked before it is bound; a refused save, or one holding another type, is dropped
+            // like a missing one.
             bf.Binder = new PlayInfoBinder();
             FileStream stream = File.Open(file, FileMode.Open);
             try
             {
-                playInfo = (PlayInfo)bf.Deserialize(stream);
+                playInfo = bf.Deserialize(stream) as PlayInfo;
             }
             catch (SerializationException)
             {
                 playInfo = null;
             }
-            stream.Close();
+            finally
+            {
+                stream.Close();
+            }
         }
         else
         {
@@ -92,8 +96,14 @@ public partial class Game : MonoBehaviour
         BinaryFormatter bf = new BinaryFormatter();
         FileStream stream = File.Create(file);
 
-        bf.Serialize(stream, playInfo);
-        stream.Close();
+        try
+        {
+            bf.Serialize(stream, playInfo);
+        }
+        finally
+        {
+            stream.Close();
+        }
     }
 
     /// <summary>

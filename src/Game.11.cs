@@ -452,9 +452,9 @@ public partial class Game : MonoBehaviour
                     // hours after local midnight on the holiday.
                     CT = DateTime.Parse(VS[1].Replace("xxxx", DateTime.Now.Year.ToString())).AddHours(UnityEngine.Random.Range(12,21));
 
-                    // A holiday earlier in the year moves to next year. On the holiday itself the
-                    // date is kept, so the delay can be negative once that hour has passed.
-                    if (CT.DayOfYear < DateTime.Now.DayOfYear)
+                    // A holiday whose hour has passed this year, earlier in the year or earlier
+                    // on the day itself, moves to next year.
+                    if (CT < DateTime.Now)
                         CT = CT.AddYears(1);
                 }
                 else

@@ -90,8 +90,9 @@ public partial class Game : MonoBehaviour
             }
         }
 
-        // With no pair left, drawing is suggested while a stock card or a recycle remains.
-        if (__stock.Count > 0 || _runs > 0)
+        // With no pair left, drawing is suggested while a stock card remains, or a recycle with
+        // waste cards to turn back, as DrawCard needs.
+        if (__stock.Count > 0 || (_runs > 0 && __waste.Count > 0))
         {
             __hint1 = __draw_highlight;
             __hint1.enabled = true;
@@ -220,10 +221,11 @@ public partial class Game : MonoBehaviour
             }
         }
 
-        // A saved game with an empty pyramid was already won, so it goes straight to the win
-        // check.
+        // A saved game with an empty pyramid was already won, so it is marked as playing and goes
+        // straight to the win check.
         if (__pyramid.Count == 0)
         {
+            isPlaying = true;
             CheckGameOver();
             return true;
         }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -22,5 +23,21 @@ public class HintTests : Table
 		Player.Frames(3);
 		Assert.Equal(28, Cards("Pyramid").Count);
 		Assert.Empty(Scene.Errors);
+	}
+
+	[Fact]
+	public void HintOffersNoValidMoveWhenNoCardIsLeftToDrawOrRecycle()
+	{
+		Game game = Launch(1);
+		Tap("DRAW");
+		// The stock and the waste played out and one card left in the pyramid, with recycles left.
+		Card last = Cards("Pyramid").First(c => c.exposed && c.Rank < 13);
+		Field<List<Card>>(game, "__stock").Clear();
+		Field<List<Card>>(game, "__waste").Clear();
+		Field<List<Card>>(game, "__pyramid").RemoveAll(c => c != last);
+
+		Tap("btn_04");
+		Assert.False(DrawLit());
+		Assert.Contains("No Valid Move", Screen());
 	}
 }

@@ -20,10 +20,11 @@ public class NotificationTests : Table
 		string[] holidays = { "01-01", "02-14", "03-17", "07-04", "10-31", "12-24", "12-25" };
 		for (int i = 0; i < holidays.Length; i++)
 		{
+			DateTime fire = NotificationService.Pending[101 + i].FireTime;
 			DateTime day = DateTime.Parse(now.Year + "-" + holidays[i]);
-			if (day.DayOfYear < now.DayOfYear)
+			if (day + fire.TimeOfDay < now)
 				day = day.AddYears(1);
-			Assert.Equal(day, NotificationService.Pending[101 + i].FireTime.Date);
+			Assert.Equal(day, fire.Date);
 		}
 		Assert.Equal(reminders.Length + holidays.Length, NotificationService.Pending.Count);
 	}

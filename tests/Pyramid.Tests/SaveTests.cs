@@ -54,6 +54,15 @@ public class SaveTests : Table
 		Launch();
 		Assert.Equal(28, Cards("Pyramid").Count);
 		Assert.Equal(24, Cards("Stock").Count);
+
+		// A save holding a type the binder allows, but not a game, is dropped too.
+		using (FileStream file = File.Create(Path.Combine(Data, "data", "playinfo.dat")))
+#pragma warning disable SYSLIB0011
+			new BinaryFormatter().Serialize(file, "a note");
+#pragma warning restore SYSLIB0011
+
+		Launch();
+		Assert.Equal(28, Cards("Pyramid").Count);
 		Assert.Empty(Scene.Errors);
 	}
 }
