@@ -144,7 +144,7 @@ public partial class Game : MonoBehaviour
         _tick = playInfo.tick;
         _move = playInfo.move;
         _runs = playInfo.runs;
-        _suits = SecurityPlayerPrefs.GetInt("Runs", 5);
+        _suits = SecurityPlayerPrefs.GetInt("Runs", DEFAULT_RUNS);
 
         _paused = true;
         _started = playInfo.move > 0 ? true : false;
@@ -296,9 +296,9 @@ public partial class Game : MonoBehaviour
         _score = 0;
         _tick = 0;
         _move = 0;
-        _runs = SecurityPlayerPrefs.GetInt("Runs", 5);
+        _runs = SecurityPlayerPrefs.GetInt("Runs", DEFAULT_RUNS);
         _suits = _runs;
-        _rows = 7;
+        _rows = COLUMNS;
         
         _paused = true;
         _started = false;
@@ -340,18 +340,18 @@ public partial class Game : MonoBehaviour
                 // Guided layout: builds the pyramid card by card so that pairs summing to thirteen
                 // are placed where the lower card cannot block its partner. This local array
                 // shadows the __pyramid field inside this block only.
-                int[,] __pyramid = new int[7, 7];
+                int[,] __pyramid = new int[COLUMNS, COLUMNS];
                 
                 // place holds the column indices (diagonals) still open; a column is dropped once
                 // every cell from its top row down to row 6 is filled.
-                List<int> place = Enumerable.Range(0, 7).ToList();
+                List<int> place = Enumerable.Range(0, COLUMNS).ToList();
                 
         
                 for (int i = 0; i < 52; i++)
                 {
                     int card1 = cards[Random.Range(0, cards.Count)];
                     int card2;
-                    int p = 0, x = 7;
+                    int p = 0, x = COLUMNS;
                     
                     Debug.Log("Choose 1st card place");
                     
@@ -361,13 +361,13 @@ public partial class Game : MonoBehaviour
                         
                         // Finds the first empty row x in column p, scanning from row p since row x
                         // only has columns 0..x.
-                        for (x = p; x < 7; x++)
+                        for (x = p; x < COLUMNS; x++)
                         {
                             if (__pyramid[x, p] == 0)
                                 break;
                         }
             
-                        if (x >= 7)
+                        if (x >= COLUMNS)
                         {// Fill and remove place line
                             place.Remove(p);
                             j--;
@@ -411,19 +411,19 @@ public partial class Game : MonoBehaviour
                     // row 6.
                     if ((card1 % 100 < 13) && cards.Contains(card2) && (Random.Range(0, 10) < x+2))
                     {
-                        int p2 = 0, x2 = 7;
+                        int p2 = 0, x2 = COLUMNS;
                         int j = 0;
                         for (; j < place.Count; j++)
                         {
                             p2 = place[j];
 
-                            for (x2 = p2; x2 < 7; x2++)
+                            for (x2 = p2; x2 < COLUMNS; x2++)
                             {
                                 if (__pyramid[x2, p2] == 0)
                                     break;
                             }
 
-                            if (x2 >= 7)
+                            if (x2 >= COLUMNS)
                             {// Fill and remove place line
                                 place.Remove(p2);
                                 j--;
@@ -471,7 +471,7 @@ public partial class Game : MonoBehaviour
                     cards.Remove(card1);
                 }
                 
-                for (int i = 0; i < 7; i++)
+                for (int i = 0; i < COLUMNS; i++)
                 {
                     for (int j = 0; j <= i; j++)
                     {
@@ -539,7 +539,7 @@ public partial class Game : MonoBehaviour
     {
         isMoving = true;
         
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < COLUMNS; i++)
         {
             for (int j = 0; j <= i; j++)
             {
@@ -701,12 +701,12 @@ public partial class Game : MonoBehaviour
         if (__pyramid.Count > 0 && __pyramid[__pyramid.Count-1].x+1 < _rows)
         {
             _rows = __pyramid[__pyramid.Count-1].x+1;
-            _score += 500*(7-_rows);
+            _score += 500*(COLUMNS-_rows);
         }
         else if (__pyramid.Count == 0)
         {
             _rows = 0;
-            _score += 500*(7-_rows);
+            _score += 500*(COLUMNS-_rows);
         }
         __score.text = "Score : " + _score.ToString("N0");
         __move.text = "Move : " + _move;

@@ -350,7 +350,7 @@ public partial class Game : MonoBehaviour
        
         // Marked as reviewed as soon as the page is opened, and persisted so it survives restarts.
         isReview = true;
-        SecurityPlayerPrefs.SetString("isReview1.0", isReview.ToString());
+        SecurityPlayerPrefs.SetString("isReview" + PROJECT_VERSION, isReview.ToString());
     }
     #endregion
     void Update()

@@ -288,7 +288,7 @@ public partial class Game : MonoBehaviour
             // 1000 points go.
             if (__pyramid.Count > 0 && __pyramid[__pyramid.Count - 1].x + 1 > _rows)
             {
-                _score = Mathf.Max(0, _score - 500 * (7 - _rows));
+                _score = Mathf.Max(0, _score - 500 * (COLUMNS - _rows));
                 _rows = __pyramid[__pyramid.Count - 1].x + 1;
             }
             // Every undo that returns pyramid cards costs 50 points, and the score never drops

@@ -281,7 +281,7 @@ public partial class Game : MonoBehaviour
 			transparent.transform.localPosition = new Vector3(240 - 100 * (2- s), ((lines-1) / 2.0f - line) * 100, 0);
 			// The highlight reads the saved "Runs" value with a default of 5: the count the game in
 			// play was dealt with, which StartGame and LoadGame keep in _suits for the tap check above.
-			if (SecurityPlayerPrefs.GetInt("Runs", 5) == c) {
+			if (SecurityPlayerPrefs.GetInt("Runs", DEFAULT_RUNS) == c) {
 				transparent.GetComponent<Image>().color = Color.yellow;
 			}
 			title = new GameObject();

@@ -101,7 +101,7 @@ public partial class Game : MonoBehaviour {
 		
 		// Faces are numbered 1 to 6, and the number picks the folder for the preview sprite (face
 		// 3 loads "Images/Cards/3/1_1"). The value saved as "ThemeFace" has to stay in this range.
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < THEME_FACES; i++) {
 			// Copied into a local each pass so every listener keeps its own value instead of
 			// sharing the loop variable.
 			int face = i + 1;
@@ -165,7 +165,7 @@ public partial class Game : MonoBehaviour {
 		
 		GameObject back_highlight = e;
 		
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < THEME_BACKS; i++) {
 			int back = i + 1;
 			b = new GameObject ();
 			b.AddComponent<Image> ().sprite = Resources.Load<Sprite>("Images/Cards/back_0" + (i + 1));
@@ -232,7 +232,7 @@ public partial class Game : MonoBehaviour {
 		
 		// Backgrounds are numbered 1 to 8. The path pads with a literal "0", so "thumb_0" + 8
 		// gives "thumb_08". A two-digit number would not match this pattern.
-		for (int i = 0; i < 8; i++) {
+		for (int i = 0; i < THEME_BGS; i++) {
 			int background = i + 1;
 			b = new GameObject ();
 			b.AddComponent<Image> ().sprite = Resources.Load<Sprite>("Images/Backgrounds/thumb_0" + (i + 1));

@@ -231,7 +231,7 @@ public partial class Game : MonoBehaviour
 		isSound = bool.Parse(SecurityPlayerPrefs.GetString("isSound", true.ToString()));
 		isMusic = bool.Parse(SecurityPlayerPrefs.GetString("isMusic", true.ToString()));
 		// The review flag key carries the version suffix, so each version keeps its own flag.
-		isReview = bool.Parse(SecurityPlayerPrefs.GetString("isReview1.0", false.ToString()));
+		isReview = bool.Parse(SecurityPlayerPrefs.GetString("isReview" + PROJECT_VERSION, false.ToString()));
 
 		isNoAD = false;
 		_ads = 0;
