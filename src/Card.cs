@@ -212,9 +212,7 @@ public class Card : MonoBehaviour, IDragHandler, IEndDragHandler, IBeginDragHand
             // horizontally to zero width, the face swaps, then it grows back to full width.
             if (_timer < journey / 2)
             {
-                float past = _timer;
                 _timer = Mathf.Min(_timer + Time.deltaTime, journey / 2);
-                past = _timer - past;
 
                 transform.localScale = new Vector3(1 - Mathf.Lerp(0, 1, (_timer / (journey / 2))), 1, 1);
                 // The Min clamp above makes _timer land exactly on journey/2, so this equality is
@@ -235,9 +233,7 @@ public class Card : MonoBehaviour, IDragHandler, IEndDragHandler, IBeginDragHand
             }
             else if (_timer < journey / 2 * 2)
             {
-                float past = _timer;
-                _timer = Mathf.Min(_timer += Time.deltaTime, journey / 2 * 2);
-                past =  _timer - past;
+                _timer = Mathf.Min(_timer + Time.deltaTime, journey / 2 * 2);
 
                 transform.localScale = new Vector3(Mathf.Lerp(0, 1, ((_timer - journey/2) / (journey/2))), 1, 1);
             }

@@ -147,7 +147,7 @@ public partial class Game : MonoBehaviour
         _suits = SecurityPlayerPrefs.GetInt("Runs", DEFAULT_RUNS);
 
         _paused = true;
-        _started = playInfo.move > 0 ? true : false;
+        _started = playInfo.move > 0;
         
         __score.text = "Score : " + _score.ToString("N0");
         __move.text = "Move : " + _move;
@@ -785,7 +785,7 @@ public partial class Game : MonoBehaviour
         
         // The returned status is the card's old pile: -2 foundation, -1 waste, 0 stock, or 1+x+y
         // for a pyramid card; -3 means no card.
-        int status = (card.status);
+        int status = card.status;
 
         switch (status)
         {

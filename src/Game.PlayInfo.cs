@@ -57,7 +57,7 @@ public partial class Game : MonoBehaviour
             {
                 CardInfo c = new CardInfo { 
                     index = stock[i].Index, 
-                    status = (int)stock[i].status, 
+                    status = stock[i].status, 
                     place = i,
                     x = -1,
                     y = -1
@@ -69,7 +69,7 @@ public partial class Game : MonoBehaviour
             {
                 CardInfo c = new CardInfo { 
                     index = waste[i].Index, 
-                    status = (int)waste[i].status,
+                    status = waste[i].status,
                     place = i,
                     x = -1,
                     y = -1
@@ -81,7 +81,7 @@ public partial class Game : MonoBehaviour
             {
                 CardInfo c = new CardInfo { 
                     index = pyramid[i].Index,
-                    status = (int)pyramid[i].status,
+                    status = pyramid[i].status,
                     place = i,
                     x = pyramid[i].x,
                     y = pyramid[i].y
@@ -93,7 +93,7 @@ public partial class Game : MonoBehaviour
             {
                 CardInfo c = new CardInfo { 
                     index = foundation[i].Index,
-                    status = (int)foundation[i].status,
+                    status = foundation[i].status,
                     place = i,
                     x = foundation[i].x,
                     y = foundation[i].y

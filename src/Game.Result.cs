@@ -36,7 +36,7 @@ public partial class Game : MonoBehaviour
         SecurityPlayerPrefs.SetInt ("WinCount", SecurityPlayerPrefs.GetInt ("WinCount", 0) + 1);
 
         // The total is kept as a long so that summing many int scores cannot overflow int.
-        SecurityPlayerPrefs.SetLong ("TotalScore", SecurityPlayerPrefs.GetLong ("TotalScore", 0) + (long)_score);
+        SecurityPlayerPrefs.SetLong ("TotalScore", SecurityPlayerPrefs.GetLong ("TotalScore", 0) + _score);
 
         // This must run before the leaderboard report, which submits this stored best score rather
         // than _score.

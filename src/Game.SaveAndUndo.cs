@@ -439,7 +439,7 @@ public partial class Game : MonoBehaviour
         bg.transform.SetParent(bannerView.transform, false);
 
         GameObject res = new GameObject("Banner");
-        res.AddComponent<Image>().sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), (Vector2)new Vector3(0.5f, 0.5f));
+        res.AddComponent<Image>().sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         res.GetComponent<Image>().SetNativeSize();
         res.AddComponent<Button>().image = res.GetComponent<Image>();
         res.transform.localPosition = new Vector3(0, 0, 0);

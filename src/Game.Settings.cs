@@ -83,7 +83,7 @@ public partial class Game : MonoBehaviour
 		scrollView.transform.localPosition = new Vector3(0, -70, 0);
 
 		GameObject scrollViewport = new GameObject();
-		(scrollViewport.AddComponent<Image>() as Image).color = Color.clear;
+		scrollViewport.AddComponent<Image>().color = Color.clear;
 		// The viewport is 100 per row plus 5 of margin top and bottom. With 6 rows its half-height
 		// is 305, so it spans 610.
 		scrollViewport.GetComponent<RectTransform>().offsetMax = new Vector2(350, 100 * lines / 2 + 5);

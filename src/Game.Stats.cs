@@ -73,7 +73,7 @@ public partial class Game : MonoBehaviour
 		// This guards against dividing by zero before any game is played, so an empty history
 		// shows 0 %. For example, 3 wins out of 4 plays gives 0.75, which P0 shows as about "75 %"
 		// in the current culture's format.
-		var winRate      = (playCount > 0) ? (float)winCount / (float)playCount : 0f;
+		var winRate      = (playCount > 0) ? (float)winCount / playCount : 0f;
 		var bestTime     = SecurityPlayerPrefs.GetLong ("BestTime", 0);
 		var bestMove     = SecurityPlayerPrefs.GetInt  ("BestMove", 0);
 		var winStreak    = SecurityPlayerPrefs.GetInt  ("WinningStreak", 0);
