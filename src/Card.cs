@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 public class Card : MonoBehaviour, IDragHandler, IEndDragHandler, IBeginDragHandler, IPointerClickHandler
 {
     GameObject _front;
-    GameObject _rare;
+    GameObject _rear;
     Image _highlight;
 
     bool _open;
@@ -138,11 +138,11 @@ public class Card : MonoBehaviour, IDragHandler, IEndDragHandler, IBeginDragHand
         _front.GetComponent<RectTransform>().offsetMin = new Vector2(-41, -63);
 
         // 出背
-        _rare = new GameObject("Rare");
-        _rare.transform.SetParent(transform);
-        _rare.AddComponent<Image>().sprite = Resources.Load<Sprite>("Images/Cards/back_0" + theme_back);
-        _rare.GetComponent<RectTransform>().offsetMax = new Vector2(41, 63);
-        _rare.GetComponent<RectTransform>().offsetMin = new Vector2(-41, -63);
+        _rear = new GameObject("Rear");
+        _rear.transform.SetParent(transform);
+        _rear.AddComponent<Image>().sprite = Resources.Load<Sprite>("Images/Cards/back_0" + theme_back);
+        _rear.GetComponent<RectTransform>().offsetMax = new Vector2(41, 63);
+        _rear.GetComponent<RectTransform>().offsetMin = new Vector2(-41, -63);
 
         _front.SetActive(false);
 
@@ -152,10 +152,10 @@ public class Card : MonoBehaviour, IDragHandler, IEndDragHandler, IBeginDragHand
     public void ChangeTheme(int theme_face, int theme_back)
     {
         _front.GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/Cards/" + theme_face + "/" + _rank + "_" + _suit);
-        _rare.GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/Cards/back_0" + theme_back);
+        _rear.GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/Cards/back_0" + theme_back);
     }
 
-    // Flip the card, open or close the face, open the rare
+    // Flip the card, open or close the face, open the rear
     public void Flip(bool open = true, bool animation = true)
     {
         // Flipping to the state the card already has does nothing and does not restart the
@@ -174,7 +174,7 @@ public class Card : MonoBehaviour, IDragHandler, IEndDragHandler, IBeginDragHand
         else
         {
             _front.SetActive(_open);
-            _rare.SetActive(!_open);
+            _rear.SetActive(!_open);
         }
     }
 
@@ -222,12 +222,12 @@ public class Card : MonoBehaviour, IDragHandler, IEndDragHandler, IBeginDragHand
                     if (!_open) // Close the face
                     {
                         _front.SetActive(false);
-                        _rare.SetActive(true);
+                        _rear.SetActive(true);
                     }
                     else
                     {
                         _front.SetActive(true);
-                        _rare.SetActive(false);
+                        _rear.SetActive(false);
                     }
                 }
             }

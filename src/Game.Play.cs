@@ -144,7 +144,7 @@ public partial class Game : MonoBehaviour
         _tick = playInfo.tick;
         _move = playInfo.move;
         _runs = playInfo.runs;
-        _suits = SecurityPlayerPrefs.GetInt("Runs", DEFAULT_RUNS);
+        _dealt_runs = SecurityPlayerPrefs.GetInt("Runs", DEFAULT_RUNS);
 
         _paused = true;
         _started = playInfo.move > 0;
@@ -297,7 +297,7 @@ public partial class Game : MonoBehaviour
         _tick = 0;
         _move = 0;
         _runs = SecurityPlayerPrefs.GetInt("Runs", DEFAULT_RUNS);
-        _suits = _runs;
+        _dealt_runs = _runs;
         _rows = COLUMNS;
         
         _paused = true;
@@ -338,9 +338,8 @@ public partial class Game : MonoBehaviour
             else
             {
                 // Guided layout: builds the pyramid card by card so that pairs summing to thirteen
-                // are placed where the lower card cannot block its partner. This local array
-                // shadows the __pyramid field inside this block only.
-                int[,] __pyramid = new int[COLUMNS, COLUMNS];
+                // are placed where the lower card cannot block its partner.
+                int[,] layout = new int[COLUMNS, COLUMNS];
                 
                 // place holds the column indices (diagonals) still open; a column is dropped once
                 // every cell from its top row down to row 6 is filled.
@@ -363,7 +362,7 @@ public partial class Game : MonoBehaviour
                         // only has columns 0..x.
                         for (x = p; x < COLUMNS; x++)
                         {
-                            if (__pyramid[x, p] == 0)
+                            if (layout[x, p] == 0)
                                 break;
                         }
             
@@ -380,8 +379,8 @@ public partial class Game : MonoBehaviour
                                 break;
                             // A card may only go under two already filled cards above it (clamped
                             // at the row edges), so the layout is filled top-down.
-                            if (__pyramid[x - 1, Mathf.Max(p - 1, 0)] > 0 &&
-                                __pyramid[x - 1, Mathf.Min(p, x - 1)] > 0)
+                            if (layout[x - 1, Mathf.Max(p - 1, 0)] > 0 &&
+                                layout[x - 1, Mathf.Min(p, x - 1)] > 0)
                                 break;
                         }
                     }
@@ -393,7 +392,7 @@ public partial class Game : MonoBehaviour
 
                     Debug.Log("card1: "+card1+"("+x+","+p+")");
 
-                    __pyramid[x, p] = card1;
+                    layout[x, p] = card1;
 
                     for (int j = 0; j < place.Count; j++)
                     {
@@ -419,7 +418,7 @@ public partial class Game : MonoBehaviour
 
                             for (x2 = p2; x2 < COLUMNS; x2++)
                             {
-                                if (__pyramid[x2, p2] == 0)
+                                if (layout[x2, p2] == 0)
                                     break;
                             }
 
@@ -438,10 +437,10 @@ public partial class Game : MonoBehaviour
                                 {
                                     // The partner must not sit directly below card1, otherwise
                                     // card1 would cover it and the pair could never be matched.
-                                    if (__pyramid[x2 - 1, Mathf.Max(p2 - 1, 0)] > 0 &&
-                                        __pyramid[x2 - 1, Mathf.Min(p2, x2 - 1)] > 0 &&
-                                        card1 != __pyramid[x2 - 1, Mathf.Max(p2 - 1, 0)] &&
-                                        card1 != __pyramid[x2 - 1, Mathf.Min(p2, x2 - 1)])
+                                    if (layout[x2 - 1, Mathf.Max(p2 - 1, 0)] > 0 &&
+                                        layout[x2 - 1, Mathf.Min(p2, x2 - 1)] > 0 &&
+                                        card1 != layout[x2 - 1, Mathf.Max(p2 - 1, 0)] &&
+                                        card1 != layout[x2 - 1, Mathf.Min(p2, x2 - 1)])
                                     {
                                         break;
                                     }
@@ -455,7 +454,7 @@ public partial class Game : MonoBehaviour
                         {
                             Debug.Log("card2: "+card2+"("+x2+","+p2+")");
 
-                            __pyramid[x2, p2] = card2;
+                            layout[x2, p2] = card2;
                             cards.Remove(card2);
 
                             for (int k = 0; k < place.Count; k++)
@@ -475,10 +474,10 @@ public partial class Game : MonoBehaviour
                 {
                     for (int j = 0; j <= i; j++)
                     {
-                        Debug.Log(__pyramid[i, j]);
+                        Debug.Log(layout[i, j]);
                         // Inserting at the front reverses order, so the apex ends up last and is
                         // dealt first from the end of the stock.
-                        _game.Insert(0, __pyramid[i,j]);
+                        _game.Insert(0, layout[i,j]);
                     }
                 }
                 

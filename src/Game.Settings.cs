@@ -61,8 +61,8 @@ public partial class Game : MonoBehaviour
 		title.GetComponent<Text>().alignment = TextAnchor.MiddleCenter;
 		title.GetComponent<Text>().color = new Color(0,0.1f,0);
 		title.GetComponent<Text>().fontSize = 60;
-		Outline titleMask = title.AddComponent<Outline>();
-		titleMask.effectColor = new Color(0,1,0,0.25f);
+		Outline titleOutline = title.AddComponent<Outline>();
+		titleOutline.effectColor = new Color(0,1,0,0.25f);
 		
 		title.GetComponent<RectTransform>().offsetMax = new Vector2(300, 50);
 		title.GetComponent<RectTransform>().offsetMin = new Vector2(-300, -50);
@@ -261,7 +261,7 @@ public partial class Game : MonoBehaviour
 			transparent_button.onClick.AddListener(() => { 
 				// Tapping the run count already in play does nothing. Any other count opens a
 				// confirm dialog, and only OK saves it and restarts.
-				if (_suits != c) {
+				if (_dealt_runs != c) {
 					PlaySound(buttonSound, 1f, 0);
 					ShowConfirm("Change Stock Runs", "Quit current game and start new game with " + c +(c == 1? " Stock Run." : " Stock Runs."), "OK", "CANCEL", (bool ok)=> {
 						if (ok) {
@@ -280,7 +280,8 @@ public partial class Game : MonoBehaviour
 			// gives x = 40, 140, 240.
 			transparent.transform.localPosition = new Vector3(240 - 100 * (2- s), ((lines-1) / 2.0f - line) * 100, 0);
 			// The highlight reads the saved "Runs" value with a default of 5: the count the game in
-			// play was dealt with, which StartGame and LoadGame keep in _suits for the tap check above.
+			// play was dealt with, which StartGame and LoadGame keep in _dealt_runs for the tap
+			// check above.
 			if (SecurityPlayerPrefs.GetInt("Runs", DEFAULT_RUNS) == c) {
 				transparent.GetComponent<Image>().color = Color.yellow;
 			}

@@ -136,7 +136,7 @@ public partial class Game : MonoBehaviour
 	bool _paused;
 	bool _started;
 
-	int _suits;
+	int _dealt_runs;
 
 	bool _left_handed;
 	bool _auto_hint;
