@@ -165,46 +165,46 @@ public partial class Game : MonoBehaviour
 		bg.transform.SetParent(gameView.transform, false);
 		bg.transform.localPosition = new Vector3(0, 0, 0);
 
-		GameObject B = new GameObject();
-		B.AddComponent<Image>().sprite = Resources.Load<Sprite>("Images/bt_white");
-		B.GetComponent<Image>().type = Image.Type.Sliced;
-		B.AddComponent<Outline>();
-		B.GetComponent<RectTransform>().offsetMax = new Vector2(280, 200);
+		GameObject box = new GameObject();
+		box.AddComponent<Image>().sprite = Resources.Load<Sprite>("Images/bt_white");
+		box.GetComponent<Image>().type = Image.Type.Sliced;
+		box.AddComponent<Outline>();
+		box.GetComponent<RectTransform>().offsetMax = new Vector2(280, 200);
 		// With centred anchors the panel is 560 by 400, so rect.size.y / 2 is 200. That puts the
 		// title at y 140, the buttons at y -130 and the X at (230, 150).
-		B.GetComponent<RectTransform>().offsetMin = new Vector2(-280, -200);
-		B.transform.SetParent(bg.transform, false);
-		B.transform.localPosition = new Vector3(0, 0, 0);
+		box.GetComponent<RectTransform>().offsetMin = new Vector2(-280, -200);
+		box.transform.SetParent(bg.transform, false);
+		box.transform.localPosition = new Vector3(0, 0, 0);
 
-		GameObject T = new GameObject();
-		T.AddComponent<Text>().font = Resources.Load<Font>(COMMON_FONT);
-		T.GetComponent<Text>().text = title;
-		T.GetComponent<Text>().alignment = TextAnchor.MiddleCenter;
-		T.GetComponent<Text>().fontSize = 45;
-		T.GetComponent<Text>().color = Color.black;
-		T.GetComponent<RectTransform>().offsetMax = new Vector2(280, 50);
-		T.GetComponent<RectTransform>().offsetMin = new Vector2(-280, -50);
-		T.transform.SetParent(B.transform, false);
-		T.transform.localPosition = new Vector3(0, B.GetComponent<RectTransform>().rect.size.y / 2 - 60, 0);
+		GameObject text = new GameObject();
+		text.AddComponent<Text>().font = Resources.Load<Font>(COMMON_FONT);
+		text.GetComponent<Text>().text = title;
+		text.GetComponent<Text>().alignment = TextAnchor.MiddleCenter;
+		text.GetComponent<Text>().fontSize = 45;
+		text.GetComponent<Text>().color = Color.black;
+		text.GetComponent<RectTransform>().offsetMax = new Vector2(280, 50);
+		text.GetComponent<RectTransform>().offsetMin = new Vector2(-280, -50);
+		text.transform.SetParent(box.transform, false);
+		text.transform.localPosition = new Vector3(0, box.GetComponent<RectTransform>().rect.size.y / 2 - 60, 0);
 
-		T = new GameObject();
-		T.AddComponent<Text>().font = Resources.Load<Font>(COMMON_FONT);
-		T.GetComponent<Text>().text = body;
-		T.GetComponent<Text>().alignment = TextAnchor.MiddleCenter;
-		T.GetComponent<Text>().fontSize = 37;
-		T.GetComponent<Text>().color = new Color(0f, 0f, 0f, 0.75f);
-		T.GetComponent<RectTransform>().offsetMax = new Vector2(250, 100);
-		T.GetComponent<RectTransform>().offsetMin = new Vector2(-250, -100);
-		T.transform.SetParent(B.transform, false);
-		T.transform.localPosition = new Vector3(0, 20, 0);
+		text = new GameObject();
+		text.AddComponent<Text>().font = Resources.Load<Font>(COMMON_FONT);
+		text.GetComponent<Text>().text = body;
+		text.GetComponent<Text>().alignment = TextAnchor.MiddleCenter;
+		text.GetComponent<Text>().fontSize = 37;
+		text.GetComponent<Text>().color = new Color(0f, 0f, 0f, 0.75f);
+		text.GetComponent<RectTransform>().offsetMax = new Vector2(250, 100);
+		text.GetComponent<RectTransform>().offsetMin = new Vector2(-250, -100);
+		text.transform.SetParent(box.transform, false);
+		text.transform.localPosition = new Vector3(0, 20, 0);
 
-		GameObject B2 = new GameObject();
-		B2.AddComponent<Image>().sprite = Resources.Load<Sprite>("Images/bt_blue");
-		B2.GetComponent<Image>().type = Image.Type.Sliced;
-		B2.GetComponent<RectTransform>().offsetMax = new Vector2(130, 50);
-		B2.GetComponent<RectTransform>().offsetMin = new Vector2(-130, -50);
-		B2.AddComponent<Button>().image = B2.GetComponent<Image>();
-		B2.GetComponent<Button>().onClick.AddListener(() =>
+		GameObject button = new GameObject();
+		button.AddComponent<Image>().sprite = Resources.Load<Sprite>("Images/bt_blue");
+		button.GetComponent<Image>().type = Image.Type.Sliced;
+		button.GetComponent<RectTransform>().offsetMax = new Vector2(130, 50);
+		button.GetComponent<RectTransform>().offsetMin = new Vector2(-130, -50);
+		button.AddComponent<Button>().image = button.GetComponent<Image>();
+		button.GetComponent<Button>().onClick.AddListener(() =>
 			{
 				PlaySound(buttonSound, 1f);
 				// callback may be null; the dialog still closes.
@@ -214,30 +214,30 @@ public partial class Game : MonoBehaviour
 				}
 				Destroy(bg);
 			});
-		B2.transform.localPosition = new Vector3(135, - B.GetComponent<RectTransform>().rect.size.y / 2 + 70, 0);
+		button.transform.localPosition = new Vector3(135, - box.GetComponent<RectTransform>().rect.size.y / 2 + 70, 0);
 		// SetParent with false keeps the local position set just above.
-		B2.transform.SetParent(B.transform, false);
+		button.transform.SetParent(box.transform, false);
 
-		T = new GameObject();
-		T.AddComponent<Text>().font = Resources.Load<Font>(COMMON_FONT);
-		T.GetComponent<Text>().text = ok;
-		T.GetComponent<Text>().alignment = TextAnchor.MiddleCenter;
-		T.GetComponent<Text>().color = Color.white;
-		T.GetComponent<Text>().fontSize = 40;
-		T.GetComponent<Text>().lineSpacing = 0.8f;
-		T.AddComponent<Outline>();
-		T.GetComponent<RectTransform>().offsetMax = new Vector2(125, 50);
-		T.GetComponent<RectTransform>().offsetMin = new Vector2(-125, -50);
-		T.transform.SetParent(B2.transform, false);
-		T.transform.localPosition = new Vector3(0, 0, 0);
+		text = new GameObject();
+		text.AddComponent<Text>().font = Resources.Load<Font>(COMMON_FONT);
+		text.GetComponent<Text>().text = ok;
+		text.GetComponent<Text>().alignment = TextAnchor.MiddleCenter;
+		text.GetComponent<Text>().color = Color.white;
+		text.GetComponent<Text>().fontSize = 40;
+		text.GetComponent<Text>().lineSpacing = 0.8f;
+		text.AddComponent<Outline>();
+		text.GetComponent<RectTransform>().offsetMax = new Vector2(125, 50);
+		text.GetComponent<RectTransform>().offsetMin = new Vector2(-125, -50);
+		text.transform.SetParent(button.transform, false);
+		text.transform.localPosition = new Vector3(0, 0, 0);
 
-		B2 = new GameObject();
-		B2.AddComponent<Image>().sprite = Resources.Load<Sprite>("Images/bt_green");
-		B2.GetComponent<Image>().type = Image.Type.Sliced;
-		B2.GetComponent<RectTransform>().offsetMax = new Vector2(130, 50);
-		B2.GetComponent<RectTransform>().offsetMin = new Vector2(-130, -50);
-		B2.AddComponent<Button>().image = B2.GetComponent<Image>();
-		B2.GetComponent<Button>().onClick.AddListener(() =>
+		button = new GameObject();
+		button.AddComponent<Image>().sprite = Resources.Load<Sprite>("Images/bt_green");
+		button.GetComponent<Image>().type = Image.Type.Sliced;
+		button.GetComponent<RectTransform>().offsetMax = new Vector2(130, 50);
+		button.GetComponent<RectTransform>().offsetMin = new Vector2(-130, -50);
+		button.AddComponent<Button>().image = button.GetComponent<Image>();
+		button.GetComponent<Button>().onClick.AddListener(() =>
 			{
 				PlaySound(buttonSound, 1f);
 				if (callback != null)
@@ -246,21 +246,21 @@ public partial class Game : MonoBehaviour
 				}
 				Destroy(bg);
 			});
-		B2.transform.localPosition = new Vector3(-135, - B.GetComponent<RectTransform>().rect.size.y / 2 + 70, 0);
-		B2.transform.SetParent(B.transform, false);
+		button.transform.localPosition = new Vector3(-135, - box.GetComponent<RectTransform>().rect.size.y / 2 + 70, 0);
+		button.transform.SetParent(box.transform, false);
 
-		T = new GameObject();
-		T.AddComponent<Text>().font = Resources.Load<Font>(COMMON_FONT);
-		T.GetComponent<Text>().text = cancel;
-		T.GetComponent<Text>().alignment = TextAnchor.MiddleCenter;
-		T.GetComponent<Text>().color = Color.white;
-		T.GetComponent<Text>().fontSize = 40;
-		T.GetComponent<Text>().lineSpacing = 0.8f;
-		T.AddComponent<Outline>();
-		T.GetComponent<RectTransform>().offsetMax = new Vector2(125, 50);
-		T.GetComponent<RectTransform>().offsetMin = new Vector2(-125, -50);
-		T.transform.SetParent(B2.transform, false);
-		T.transform.localPosition = new Vector3(0, 0, 0);
+		text = new GameObject();
+		text.AddComponent<Text>().font = Resources.Load<Font>(COMMON_FONT);
+		text.GetComponent<Text>().text = cancel;
+		text.GetComponent<Text>().alignment = TextAnchor.MiddleCenter;
+		text.GetComponent<Text>().color = Color.white;
+		text.GetComponent<Text>().fontSize = 40;
+		text.GetComponent<Text>().lineSpacing = 0.8f;
+		text.AddComponent<Outline>();
+		text.GetComponent<RectTransform>().offsetMax = new Vector2(125, 50);
+		text.GetComponent<RectTransform>().offsetMin = new Vector2(-125, -50);
+		text.transform.SetParent(button.transform, false);
+		text.transform.localPosition = new Vector3(0, 0, 0);
 
         if (x) 
         {
@@ -275,20 +275,20 @@ public partial class Game : MonoBehaviour
 					Destroy(bg);
 				});
 			X.GetComponent<Button>().image = X.GetComponent<Image>();
-			X.transform.SetParent(B.transform, false);
-			X.transform.localPosition = new Vector3(B.GetComponent<RectTransform>().rect.size.x / 2 - 50, B.GetComponent<RectTransform>().rect.size.y / 2 - 50, 0);
+			X.transform.SetParent(box.transform, false);
+			X.transform.localPosition = new Vector3(box.GetComponent<RectTransform>().rect.size.x / 2 - 50, box.GetComponent<RectTransform>().rect.size.y / 2 - 50, 0);
 
-			T = new GameObject();
-			T.AddComponent<Text>().font = Resources.Load<Font>(COMMON_FONT);
-			T.GetComponent<Text>().text = "X";
-			T.GetComponent<Text>().alignment = TextAnchor.MiddleCenter;
-			T.GetComponent<Text>().color = new Color(0f, 0f, 0f, 0.66f);
-			T.GetComponent<Text>().fontSize = 50;
-			T.GetComponent<RectTransform>().offsetMax = new Vector2(33, 33);
-			T.GetComponent<RectTransform>().offsetMin = new Vector2(-33, -33);
-			T.transform.SetParent(X.transform, false);
-			T.transform.localPosition = new Vector3(0, 0, 0);
-			T.transform.localScale = new Vector3(1f, 0.9f, 1f);
+			text = new GameObject();
+			text.AddComponent<Text>().font = Resources.Load<Font>(COMMON_FONT);
+			text.GetComponent<Text>().text = "X";
+			text.GetComponent<Text>().alignment = TextAnchor.MiddleCenter;
+			text.GetComponent<Text>().color = new Color(0f, 0f, 0f, 0.66f);
+			text.GetComponent<Text>().fontSize = 50;
+			text.GetComponent<RectTransform>().offsetMax = new Vector2(33, 33);
+			text.GetComponent<RectTransform>().offsetMin = new Vector2(-33, -33);
+			text.transform.SetParent(X.transform, false);
+			text.transform.localPosition = new Vector3(0, 0, 0);
+			text.transform.localScale = new Vector3(1f, 0.9f, 1f);
 		}
 
 		PlaySound(popupSound, 0.35f);
@@ -369,14 +369,14 @@ public partial class Game : MonoBehaviour
             }
             if (!_paused)
             {
-                long oldTIC = _tick;
+                long oldTick = _tick;
                 // _tick counts 100-nanosecond units, 10,000,000 per second, the same scale as .NET
                 // ticks.
                 _tick += (int)(Time.deltaTime * 10000000);
                 // Acts only when a whole second is crossed. For example, 19,990,000 + 200,000 =
                 // 20,190,000 moves from second 1 to 2 and shows "Time : 0:02". A frame spanning
                 // several seconds checks only the second it lands in.
-                if (oldTIC / 10000000 < _tick / 10000000)
+                if (oldTick / 10000000 < _tick / 10000000)
                 {
                     __time.text = "Time : " + _tick / 10000000 / 60 + ":" + (_tick / 10000000 % 60).ToString("D2");
                     // Every tenth second costs 2 points, floored at 0, and UpdatePlayInfo(true)
@@ -413,59 +413,59 @@ public partial class Game : MonoBehaviour
             Utilities.AddNotification(30, 2592000, PROJECT_NAME, "️♦Time to play ♦️♥️♣️♠Pyramid Solitaire!!!");
 
             //Notification
-            ArrayList gns = new ArrayList();
-            gns.Add("101|xxxx-01-01|️♠Happy New Year!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!!");
-            gns.Add("102|xxxx-02-14|️♠Happy Valentine's Day!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!");
-            gns.Add("103|xxxx-03-17|️♠Celebrate St. Patrick's Day!! Come & Play ♦️♥️♣️♠Pyramid Solitaire now!");
-            gns.Add("104|xxxx-07-04|️♠Happy 4th of July!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!!");
-            gns.Add("105|xxxx-10-31|️♠Happy Halloween!! Come & Play ♦️♥️♣️♠Pyramid Solitaire wishes scary BIG win!");
-            gns.Add("106|xxxx-12-24|️♠Merry Christmas!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!");
-            gns.Add("107|xxxx-12-25|️♠Merry Christmas!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!!");
+            ArrayList notices = new ArrayList();
+            notices.Add("101|xxxx-01-01|️♠Happy New Year!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!!");
+            notices.Add("102|xxxx-02-14|️♠Happy Valentine's Day!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!");
+            notices.Add("103|xxxx-03-17|️♠Celebrate St. Patrick's Day!! Come & Play ♦️♥️♣️♠Pyramid Solitaire now!");
+            notices.Add("104|xxxx-07-04|️♠Happy 4th of July!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!!");
+            notices.Add("105|xxxx-10-31|️♠Happy Halloween!! Come & Play ♦️♥️♣️♠Pyramid Solitaire wishes scary BIG win!");
+            notices.Add("106|xxxx-12-24|️♠Merry Christmas!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!");
+            notices.Add("107|xxxx-12-25|️♠Merry Christmas!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!!");
 
-			gns.Add("185|2018-11-22|️♠Happy Thanksgiving!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!");
-			gns.Add("191|2019-02-05|️♠Happy Lunar New Year!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!!");
-			gns.Add("192|2019-04-21|️♠Happy Easter!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!!");
-			gns.Add("193|2019-05-12|️♠Happy Mother's Day!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!");
-			gns.Add("194|2019-06-16|️♠Happy Father's Day!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!");
-			gns.Add("195|2019-11-28|️♠Happy Thanksgiving!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!");
-			gns.Add("201|2020-01-25|️♠Happy Lunar New Year!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!!");
-			gns.Add("202|2020-04-12|️♠Happy Easter!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!!");
-			gns.Add("203|2020-05-10|️♠Happy Mother's Day!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!");
-			gns.Add("204|2020-06-21|️♠Happy Father's Day!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!");
-			gns.Add("205|2020-11-26|️♠Happy Thanksgiving!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!");
+			notices.Add("185|2018-11-22|️♠Happy Thanksgiving!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!");
+			notices.Add("191|2019-02-05|️♠Happy Lunar New Year!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!!");
+			notices.Add("192|2019-04-21|️♠Happy Easter!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!!");
+			notices.Add("193|2019-05-12|️♠Happy Mother's Day!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!");
+			notices.Add("194|2019-06-16|️♠Happy Father's Day!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!");
+			notices.Add("195|2019-11-28|️♠Happy Thanksgiving!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!");
+			notices.Add("201|2020-01-25|️♠Happy Lunar New Year!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!!");
+			notices.Add("202|2020-04-12|️♠Happy Easter!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!!");
+			notices.Add("203|2020-05-10|️♠Happy Mother's Day!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!");
+			notices.Add("204|2020-06-21|️♠Happy Father's Day!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!");
+			notices.Add("205|2020-11-26|️♠Happy Thanksgiving!! Come & Play ♦️♥️♣️♠Pyramid Solitaire!");
 
-            foreach (object v in gns)
+            foreach (object v in notices)
             {
-                string S = v.ToString();
-                string[] VS = S.Split('|');
+                string entry = v.ToString();
+                string[] fields = entry.Split('|');
                 // Entries are "id|date|text". Any other field count is skipped, but a non-numeric
                 // id makes int.Parse throw.
-                if (VS.Length != 3)
+                if (fields.Length != 3)
                     continue;
                 
-                string ST = VS[2];
-                int id = int.Parse(VS[0]);
-                DateTime CT;
-                if (VS[1].Contains("xxxx"))
+                string text = fields[2];
+                int id = int.Parse(fields[0]);
+                DateTime time;
+                if (fields[1].Contains("xxxx"))
                 {
                     // Random.Range with ints excludes the maximum, so the notice lands 12 to 20
                     // hours after local midnight on the holiday.
-                    CT = DateTime.Parse(VS[1].Replace("xxxx", DateTime.Now.Year.ToString())).AddHours(UnityEngine.Random.Range(12,21));
+                    time = DateTime.Parse(fields[1].Replace("xxxx", DateTime.Now.Year.ToString())).AddHours(UnityEngine.Random.Range(12,21));
 
                     // A holiday whose hour has passed this year, earlier in the year or earlier
                     // on the day itself, moves to next year.
-                    if (CT < DateTime.Now)
-                        CT = CT.AddYears(1);
+                    if (time < DateTime.Now)
+                        time = time.AddYears(1);
                 }
                 else
                 {
                     // Entries with a fixed year are dropped once their time has passed.
-                    CT = DateTime.Parse(VS[1]).AddHours(UnityEngine.Random.Range(12,21));
-                    if (CT < DateTime.Now)
+                    time = DateTime.Parse(fields[1]).AddHours(UnityEngine.Random.Range(12,21));
+                    if (time < DateTime.Now)
                         continue;
                 }
                 
-                Utilities.AddNotification(id , (long)(CT - DateTime.Now).TotalSeconds, PROJECT_NAME, ST);
+                Utilities.AddNotification(id , (long)(time - DateTime.Now).TotalSeconds, PROJECT_NAME, text);
             }
             
             // Sent only after all reminders and holidays are queued.
@@ -476,17 +476,17 @@ public partial class Game : MonoBehaviour
         if (paused)
             return;
         
-        string tGetBanner = SecurityPlayerPrefs.GetString("banner", string.Empty);
+        string bannerTime = SecurityPlayerPrefs.GetString("banner", string.Empty);
         // An empty value means no time was stored yet, so the current UTC time is recorded as the
         // start.
-        if (tGetBanner.CompareTo(string.Empty) == 0)
+        if (bannerTime.CompareTo(string.Empty) == 0)
         {
-            tGetBanner = DateTime.UtcNow.ToString();
-            SecurityPlayerPrefs.SetString("banner", tGetBanner);
+            bannerTime = DateTime.UtcNow.ToString();
+            SecurityPlayerPrefs.SetString("banner", bannerTime);
         }
         
         // Banner info is fetched once more than 4 hours have passed since the stored time.
-        if (DateTime.Parse(tGetBanner).AddHours(4).CompareTo(DateTime.UtcNow) < 0)
+        if (DateTime.Parse(bannerTime).AddHours(4).CompareTo(DateTime.UtcNow) < 0)
         {
             StartCoroutine(WWWBannerInfo());
         }

@@ -11,7 +11,7 @@ public partial class Game : MonoBehaviour {
 
 		GameObject part;
 		
-		GameObject b, d, e;
+		GameObject button, label, highlight;
 		
 		part = new GameObject ();
 		part.AddComponent<Image> ().color = new Color (0, 0, 0, 1f / 4f);
@@ -41,34 +41,34 @@ public partial class Game : MonoBehaviour {
 		frame.transform.localPosition = new Vector3 (0, -W_HEIGHT / 2 + 380 + BANNER_HEIGHT + 3, 0);
 		
 		// headline
-		d = new GameObject ();
-		d.AddComponent<Text> ().font = (Font)Resources.Load (TITLE_FONT, typeof(Font));
-		d.GetComponent<Text> ().text = "❖ THEME ❖";
-		d.GetComponent<Text> ().alignment = TextAnchor.MiddleCenter;
-		d.GetComponent<Text> ().color = new Color (0, 0.1f, 0);
-		d.GetComponent<Text> ().fontSize = 60;
-		Outline outlineTheme = d.AddComponent<Outline> ();
+		label = new GameObject ();
+		label.AddComponent<Text> ().font = (Font)Resources.Load (TITLE_FONT, typeof(Font));
+		label.GetComponent<Text> ().text = "❖ THEME ❖";
+		label.GetComponent<Text> ().alignment = TextAnchor.MiddleCenter;
+		label.GetComponent<Text> ().color = new Color (0, 0.1f, 0);
+		label.GetComponent<Text> ().fontSize = 60;
+		Outline outlineTheme = label.AddComponent<Outline> ();
 		outlineTheme.effectColor = new Color (0, 1, 0, 1f / 4f);
-		d.GetComponent<RectTransform> ().offsetMax = new Vector2 (300, 50);
-		d.GetComponent<RectTransform> ().offsetMin = new Vector2 (-300, -50);
-		d.transform.SetParent (frame.transform, false);
+		label.GetComponent<RectTransform> ().offsetMax = new Vector2 (300, 50);
+		label.GetComponent<RectTransform> ().offsetMin = new Vector2 (-300, -50);
+		label.transform.SetParent (frame.transform, false);
 		// Uses rect.size from the frame's own offsets (760 tall), so every row below is placed
 		// relative to the frame's top edge.
-		d.transform.localPosition = new Vector3 (0, frame.GetComponent<RectTransform> ().rect.size.y / 2 - 50, 0);
+		label.transform.localPosition = new Vector3 (0, frame.GetComponent<RectTransform> ().rect.size.y / 2 - 50, 0);
 		
 
 		// FACES
-		d = new GameObject ();
-		d.AddComponent<Text> ().font = (Font)Resources.Load (COMMON_FONT, typeof(Font));
-		d.GetComponent<Text> ().text = "Card Faces";
-		d.GetComponent<Text> ().alignment = TextAnchor.MiddleLeft;
-		d.GetComponent<Text> ().color = Color.white;
-		d.GetComponent<Text> ().fontSize = 40;
-		d.AddComponent<Outline> ();
-		d.GetComponent<RectTransform> ().offsetMax = new Vector2 (320, 30);
-		d.GetComponent<RectTransform> ().offsetMin = new Vector2 (-320, -30);
-		d.transform.SetParent (frame.transform, false);
-		d.transform.localPosition = new Vector3 (0, frame.GetComponent<RectTransform> ().rect.size.y / 2 - 70 - 50, 0);
+		label = new GameObject ();
+		label.AddComponent<Text> ().font = (Font)Resources.Load (COMMON_FONT, typeof(Font));
+		label.GetComponent<Text> ().text = "Card Faces";
+		label.GetComponent<Text> ().alignment = TextAnchor.MiddleLeft;
+		label.GetComponent<Text> ().color = Color.white;
+		label.GetComponent<Text> ().fontSize = 40;
+		label.AddComponent<Outline> ();
+		label.GetComponent<RectTransform> ().offsetMax = new Vector2 (320, 30);
+		label.GetComponent<RectTransform> ().offsetMin = new Vector2 (-320, -30);
+		label.transform.SetParent (frame.transform, false);
+		label.transform.localPosition = new Vector3 (0, frame.GetComponent<RectTransform> ().rect.size.y / 2 - 70 - 50, 0);
 		
 		GameObject cards = new GameObject ("ScrollView");
 		cards.AddComponent<Mask> ().showMaskGraphic = false;
@@ -85,19 +85,19 @@ public partial class Game : MonoBehaviour {
 		part.transform.SetParent (cards.transform, false);
 		part.transform.localPosition = new Vector3 (0, 0, 0);
 		
-		e = new GameObject ("Highlight");
-		e.AddComponent<Image> ().sprite = Resources.Load<Sprite>("Images/highlight");
-		e.GetComponent<Image> ().color = Color.yellow;
-		e.GetComponent<Image> ().type = Image.Type.Sliced;
-		e.GetComponent<RectTransform> ().offsetMax = new Vector2 (49, 71);
-		e.GetComponent<RectTransform> ().offsetMin = new Vector2 (-49, -71);
-		e.transform.SetParent (part.transform);
+		highlight = new GameObject ("Highlight");
+		highlight.AddComponent<Image> ().sprite = Resources.Load<Sprite>("Images/highlight");
+		highlight.GetComponent<Image> ().color = Color.yellow;
+		highlight.GetComponent<Image> ().type = Image.Type.Sliced;
+		highlight.GetComponent<RectTransform> ().offsetMax = new Vector2 (49, 71);
+		highlight.GetComponent<RectTransform> ().offsetMin = new Vector2 (-49, -71);
+		highlight.transform.SetParent (part.transform);
 		// Slot n (1-based) sits at (n - 1 - 2.5) * 105, centring six slots 105 apart: slot 1 at
 		// -262.5, slot 6 at +262.5. The face cards at (i - 2.5) * 105 use the same spacing, so the
 		// highlight lands on the chosen card.
-		e.transform.localPosition = new Vector3 ((_theme_face - 1 - 2.5f) * 105, 0);
+		highlight.transform.localPosition = new Vector3 ((_theme_face - 1 - 2.5f) * 105, 0);
 		
-		GameObject face_highlight = e;
+		GameObject face_highlight = highlight;
 		
 		// Faces are numbered 1 to 6, and the number picks the folder for the preview sprite (face
 		// 3 loads "Images/Cards/3/1_1"). The value saved as "ThemeFace" has to stay in this range.
@@ -105,38 +105,38 @@ public partial class Game : MonoBehaviour {
 			// Copied into a local each pass so every listener keeps its own value instead of
 			// sharing the loop variable.
 			int face = i + 1;
-			b = new GameObject ();
-			b.AddComponent<Image> ().sprite = Resources.Load<Sprite>("Images/Cards/" + (i + 1) + "/1_1");
-			b.GetComponent<RectTransform> ().offsetMax = new Vector2 (41, 63);
-			b.GetComponent<RectTransform> ().offsetMin = new Vector2 (-41, -63);
-			b.AddComponent<Button> ().image = b.GetComponent<Image> ();
-			b.GetComponent<Button>().onClick.AddListener(() => {
+			button = new GameObject ();
+			button.AddComponent<Image> ().sprite = Resources.Load<Sprite>("Images/Cards/" + (i + 1) + "/1_1");
+			button.GetComponent<RectTransform> ().offsetMax = new Vector2 (41, 63);
+			button.GetComponent<RectTransform> ().offsetMin = new Vector2 (-41, -63);
+			button.AddComponent<Button> ().image = button.GetComponent<Image> ();
+			button.GetComponent<Button>().onClick.AddListener(() => {
 				PlaySound (buttonSound, 1f, 0f);
 				// Only the face highlight is passed, so the back and background highlights stay
 				// put. The current back and background are passed unchanged, so ChangeTheme alters
 				// only the face.
 				ChangeTheme(face, face_highlight, _theme_back, null, _theme_bg, null);
 			});
-			b.transform.SetParent (part.transform, false);
-			b.transform.localPosition = new Vector3 ((i - 2.5f) * 105, 0);
+			button.transform.SetParent (part.transform, false);
+			button.transform.localPosition = new Vector3 ((i - 2.5f) * 105, 0);
 		}
 		
 		// The highlight is created before the cards, so without this the later card images would
 		// draw over it. As the last sibling it draws on top.
-		e.transform.SetAsLastSibling ();
+		highlight.transform.SetAsLastSibling ();
 		
 		// BACKS
-		d = new GameObject ();
-		d.AddComponent<Text> ().font = (Font)Resources.Load (COMMON_FONT, typeof(Font));
-		d.GetComponent<Text> ().text = "Card Backs";
-		d.GetComponent<Text> ().alignment = TextAnchor.MiddleLeft;
-		d.GetComponent<Text> ().color = Color.white;
-		d.GetComponent<Text> ().fontSize = 40;
-		d.AddComponent<Outline> ();
-		d.GetComponent<RectTransform> ().offsetMax = new Vector2 (320, 30);
-		d.GetComponent<RectTransform> ().offsetMin = new Vector2 (-320, -30);
-		d.transform.SetParent (frame.transform, false);
-		d.transform.localPosition = new Vector3 (0, frame.GetComponent<RectTransform> ().rect.size.y / 2 - 70 - 50 - 220, 0);
+		label = new GameObject ();
+		label.AddComponent<Text> ().font = (Font)Resources.Load (COMMON_FONT, typeof(Font));
+		label.GetComponent<Text> ().text = "Card Backs";
+		label.GetComponent<Text> ().alignment = TextAnchor.MiddleLeft;
+		label.GetComponent<Text> ().color = Color.white;
+		label.GetComponent<Text> ().fontSize = 40;
+		label.AddComponent<Outline> ();
+		label.GetComponent<RectTransform> ().offsetMax = new Vector2 (320, 30);
+		label.GetComponent<RectTransform> ().offsetMin = new Vector2 (-320, -30);
+		label.transform.SetParent (frame.transform, false);
+		label.transform.localPosition = new Vector3 (0, frame.GetComponent<RectTransform> ().rect.size.y / 2 - 70 - 50 - 220, 0);
 		
 		cards = new GameObject ("ScrollView");
 		cards.AddComponent<Mask> ().showMaskGraphic = false;
@@ -153,48 +153,48 @@ public partial class Game : MonoBehaviour {
 		part.transform.SetParent (cards.transform, false);
 		part.transform.localPosition = new Vector3 (0, 0, 0);
 		
-		e = new GameObject ("Highlight");
-		e.AddComponent<Image> ().sprite = Resources.Load<Sprite>("Images/highlight");
-		e.GetComponent<Image> ().color = Color.yellow;
-		e.GetComponent<Image> ().type = Image.Type.Sliced;
-		e.GetComponent<RectTransform> ().offsetMax = new Vector2 (49, 71);
-		e.GetComponent<RectTransform> ().offsetMin = new Vector2 (-49, -71);
-		e.transform.SetParent (part.transform);
+		highlight = new GameObject ("Highlight");
+		highlight.AddComponent<Image> ().sprite = Resources.Load<Sprite>("Images/highlight");
+		highlight.GetComponent<Image> ().color = Color.yellow;
+		highlight.GetComponent<Image> ().type = Image.Type.Sliced;
+		highlight.GetComponent<RectTransform> ().offsetMax = new Vector2 (49, 71);
+		highlight.GetComponent<RectTransform> ().offsetMin = new Vector2 (-49, -71);
+		highlight.transform.SetParent (part.transform);
 		// Same spacing as the faces: back n is centred at (n - 3.5) * 105.
-		e.transform.localPosition = new Vector3 ((_theme_back - 1 - 2.5f) * 105, 0);
+		highlight.transform.localPosition = new Vector3 ((_theme_back - 1 - 2.5f) * 105, 0);
 		
-		GameObject back_highlight = e;
+		GameObject back_highlight = highlight;
 		
 		for (int i = 0; i < THEME_BACKS; i++) {
 			int back = i + 1;
-			b = new GameObject ();
-			b.AddComponent<Image> ().sprite = Resources.Load<Sprite>("Images/Cards/back_0" + (i + 1));
-			b.GetComponent<RectTransform> ().offsetMax = new Vector2 (41, 63);
-			b.GetComponent<RectTransform> ().offsetMin = new Vector2 (-41, -63);
-			b.AddComponent<Button> ().image = b.GetComponent<Image> ();
-			b.GetComponent<Button>().onClick.AddListener(() => {
+			button = new GameObject ();
+			button.AddComponent<Image> ().sprite = Resources.Load<Sprite>("Images/Cards/back_0" + (i + 1));
+			button.GetComponent<RectTransform> ().offsetMax = new Vector2 (41, 63);
+			button.GetComponent<RectTransform> ().offsetMin = new Vector2 (-41, -63);
+			button.AddComponent<Button> ().image = button.GetComponent<Image> ();
+			button.GetComponent<Button>().onClick.AddListener(() => {
 				PlaySound (buttonSound, 1f, 0f);
 				// Only the back highlight moves, and face and background are passed as they are.
 				ChangeTheme(_theme_face, null, back, back_highlight, _theme_bg, null);
 			});
-			b.transform.SetParent (part.transform, false);
-			b.transform.localPosition = new Vector3 ((i - 2.5f) * 105, 0);
+			button.transform.SetParent (part.transform, false);
+			button.transform.localPosition = new Vector3 ((i - 2.5f) * 105, 0);
 		}
 		
-		e.transform.SetAsLastSibling ();
+		highlight.transform.SetAsLastSibling ();
 		
 		// BACKGROUNDS
-		d = new GameObject ();
-		d.AddComponent<Text> ().font = (Font)Resources.Load (COMMON_FONT, typeof(Font));
-		d.GetComponent<Text> ().text = "Backgrounds";
-		d.GetComponent<Text> ().alignment = TextAnchor.MiddleLeft;
-		d.GetComponent<Text> ().color = Color.white;
-		d.GetComponent<Text> ().fontSize = 40;
-		d.AddComponent<Outline> ();
-		d.GetComponent<RectTransform> ().offsetMax = new Vector2 (320, 30);
-		d.GetComponent<RectTransform> ().offsetMin = new Vector2 (-320, -30);
-		d.transform.SetParent (frame.transform, false);
-		d.transform.localPosition = new Vector3 (0, frame.GetComponent<RectTransform> ().rect.size.y / 2 - 70 - 50 - 440, 0);
+		label = new GameObject ();
+		label.AddComponent<Text> ().font = (Font)Resources.Load (COMMON_FONT, typeof(Font));
+		label.GetComponent<Text> ().text = "Backgrounds";
+		label.GetComponent<Text> ().alignment = TextAnchor.MiddleLeft;
+		label.GetComponent<Text> ().color = Color.white;
+		label.GetComponent<Text> ().fontSize = 40;
+		label.AddComponent<Outline> ();
+		label.GetComponent<RectTransform> ().offsetMax = new Vector2 (320, 30);
+		label.GetComponent<RectTransform> ().offsetMin = new Vector2 (-320, -30);
+		label.transform.SetParent (frame.transform, false);
+		label.transform.localPosition = new Vector3 (0, frame.GetComponent<RectTransform> ().rect.size.y / 2 - 70 - 50 - 440, 0);
 		
 		cards = new GameObject ("ScrollView");
 		cards.AddComponent<Mask> ().showMaskGraphic = false;
@@ -217,77 +217,77 @@ public partial class Game : MonoBehaviour {
 		cards.AddComponent<ScrollRect> ().content = part.GetComponent<RectTransform> ();
 		cards.GetComponent<ScrollRect> ().vertical = false;
 		
-		e = new GameObject ("Highlight");
-		e.AddComponent<Image> ().sprite = Resources.Load<Sprite>("Images/highlight");
-		e.GetComponent<Image> ().color = Color.yellow;
-		e.GetComponent<Image> ().type = Image.Type.Sliced;
-		e.GetComponent<RectTransform> ().offsetMax = new Vector2 (49, 71);
-		e.GetComponent<RectTransform> ().offsetMin = new Vector2 (-49, -71);
-		e.transform.SetParent (part.transform);
+		highlight = new GameObject ("Highlight");
+		highlight.AddComponent<Image> ().sprite = Resources.Load<Sprite>("Images/highlight");
+		highlight.GetComponent<Image> ().color = Color.yellow;
+		highlight.GetComponent<Image> ().type = Image.Type.Sliced;
+		highlight.GetComponent<RectTransform> ().offsetMax = new Vector2 (49, 71);
+		highlight.GetComponent<RectTransform> ().offsetMin = new Vector2 (-49, -71);
+		highlight.transform.SetParent (part.transform);
 		// Eight slots are centred with an offset of 3.5, not 2.5: background 1 sits at -367.5 and
 		// background 8 at +367.5, relative to the scrolling content.
-		e.transform.localPosition = new Vector3 ((_theme_bg - 1 - 3.5f) * 105, 0);
+		highlight.transform.localPosition = new Vector3 ((_theme_bg - 1 - 3.5f) * 105, 0);
 		
-		GameObject bg_highlight = e;
+		GameObject bg_highlight = highlight;
 		
 		// Backgrounds are numbered 1 to 8. The path pads with a literal "0", so "thumb_0" + 8
 		// gives "thumb_08". A two-digit number would not match this pattern.
 		for (int i = 0; i < THEME_BGS; i++) {
 			int background = i + 1;
-			b = new GameObject ();
-			b.AddComponent<Image> ().sprite = Resources.Load<Sprite>("Images/Backgrounds/thumb_0" + (i + 1));
-			b.GetComponent<RectTransform> ().offsetMax = new Vector2 (41, 63);
-			b.GetComponent<RectTransform> ().offsetMin = new Vector2 (-41, -63);
-			b.AddComponent<Button> ().image = b.GetComponent<Image> ();
-			b.GetComponent<Button>().onClick.AddListener(() => {
+			button = new GameObject ();
+			button.AddComponent<Image> ().sprite = Resources.Load<Sprite>("Images/Backgrounds/thumb_0" + (i + 1));
+			button.GetComponent<RectTransform> ().offsetMax = new Vector2 (41, 63);
+			button.GetComponent<RectTransform> ().offsetMin = new Vector2 (-41, -63);
+			button.AddComponent<Button> ().image = button.GetComponent<Image> ();
+			button.GetComponent<Button>().onClick.AddListener(() => {
 				PlaySound (buttonSound, 1f, 0f);
 				// Only the background highlight moves, and face and back are passed as they are.
 				ChangeTheme(_theme_face, null, _theme_back, null, background, bg_highlight);
 			});
-			b.transform.SetParent (part.transform, false);
-			b.transform.localPosition = new Vector3 ((i - 3.5f) * 105, 0);
+			button.transform.SetParent (part.transform, false);
+			button.transform.localPosition = new Vector3 ((i - 3.5f) * 105, 0);
 		}
 		
-		e.transform.SetAsLastSibling ();
+		highlight.transform.SetAsLastSibling ();
 		
-		d = new GameObject ();
-		d.AddComponent<Text> ().font = (Font)Resources.Load (COMMON_FONT, typeof(Font));
-		d.GetComponent<Text> ().text = "<";
-		d.GetComponent<Text> ().alignment = TextAnchor.MiddleCenter;
-		d.GetComponent<Text> ().color = new Color (0, 0.25f, 0);
-		d.GetComponent<Text> ().fontSize = 40;
-		d.GetComponent<RectTransform> ().offsetMax = new Vector2 (30, 30);
-		d.GetComponent<RectTransform> ().offsetMin = new Vector2 (-30, -30);
-		d.transform.SetParent (frame.transform, false);
+		label = new GameObject ();
+		label.AddComponent<Text> ().font = (Font)Resources.Load (COMMON_FONT, typeof(Font));
+		label.GetComponent<Text> ().text = "<";
+		label.GetComponent<Text> ().alignment = TextAnchor.MiddleCenter;
+		label.GetComponent<Text> ().color = new Color (0, 0.25f, 0);
+		label.GetComponent<Text> ().fontSize = 40;
+		label.GetComponent<RectTransform> ().offsetMax = new Vector2 (30, 30);
+		label.GetComponent<RectTransform> ().offsetMin = new Vector2 (-30, -30);
+		label.transform.SetParent (frame.transform, false);
 		// The arrow glyph is stretched three times vertically to about the height of the thumbnail
 		// row. The arrows are plain text with no button, so they only hint that the row scrolls.
-		d.transform.localScale = new Vector3 (1, 3, 1);
-		d.transform.localPosition = new Vector3 (-330, frame.GetComponent<RectTransform> ().rect.size.y / 2 - 70 - 60 - 440 - 85, 0);
+		label.transform.localScale = new Vector3 (1, 3, 1);
+		label.transform.localPosition = new Vector3 (-330, frame.GetComponent<RectTransform> ().rect.size.y / 2 - 70 - 60 - 440 - 85, 0);
 		
-		d = new GameObject ();
-		d.AddComponent<Text> ().font = (Font)Resources.Load (COMMON_FONT, typeof(Font));
-		d.GetComponent<Text> ().text = ">";
-		d.GetComponent<Text> ().alignment = TextAnchor.MiddleCenter;
-		d.GetComponent<Text> ().color = new Color (0, 0.25f, 0);
-		d.GetComponent<Text> ().fontSize = 40;
-		d.GetComponent<RectTransform> ().offsetMax = new Vector2 (30, 30);
-		d.GetComponent<RectTransform> ().offsetMin = new Vector2 (-30, -30);
-		d.transform.SetParent (frame.transform, false);
-		d.transform.localScale = new Vector3 (1, 3, 1);
-		d.transform.localPosition = new Vector3 (330, frame.GetComponent<RectTransform> ().rect.size.y / 2 - 70 - 60 - 440 - 85, 0);
+		label = new GameObject ();
+		label.AddComponent<Text> ().font = (Font)Resources.Load (COMMON_FONT, typeof(Font));
+		label.GetComponent<Text> ().text = ">";
+		label.GetComponent<Text> ().alignment = TextAnchor.MiddleCenter;
+		label.GetComponent<Text> ().color = new Color (0, 0.25f, 0);
+		label.GetComponent<Text> ().fontSize = 40;
+		label.GetComponent<RectTransform> ().offsetMax = new Vector2 (30, 30);
+		label.GetComponent<RectTransform> ().offsetMin = new Vector2 (-30, -30);
+		label.transform.SetParent (frame.transform, false);
+		label.transform.localScale = new Vector3 (1, 3, 1);
+		label.transform.localPosition = new Vector3 (330, frame.GetComponent<RectTransform> ().rect.size.y / 2 - 70 - 60 - 440 - 85, 0);
 
 		// close button
-		e = new GameObject ();
-		e.AddComponent<Image> ().sprite = Resources.Load<Sprite>("Images/bt_close");
-		e.GetComponent<Image> ().SetNativeSize ();
-		e.AddComponent<Button> ().onClick.AddListener (() => {
+		button = new GameObject ();
+		button.AddComponent<Image> ().sprite = Resources.Load<Sprite>("Images/bt_close");
+		button.GetComponent<Image> ().SetNativeSize ();
+		button.AddComponent<Button> ().onClick.AddListener (() => {
 			PlaySound (buttonSound, 1f, 0f);
 			Destroy (view);
 			ShowBetweenGames(false, true);
 		});
-		e.GetComponent<Button> ().image = e.GetComponent<Image> ();
-		e.transform.SetParent (frame.transform, false);
-		e.transform.localPosition = new Vector3 (frame.GetComponent<RectTransform> ().rect.size.x / 2 - 50, frame.GetComponent<RectTransform> ().rect.size.y / 2 - 50, 0);
+		button.GetComponent<Button> ().image = button.GetComponent<Image> ();
+		button.transform.SetParent (frame.transform, false);
+		button.transform.localPosition = new Vector3 (frame.GetComponent<RectTransform> ().rect.size.x / 2 - 50, frame.GetComponent<RectTransform> ().rect.size.y / 2 - 50, 0);
 	}
 	
 	/// <summary>
