@@ -5,7 +5,7 @@ using UnityEngine.Events;
 public partial class Game : MonoBehaviour {
 
 	void ShowRules(){
-		string HEART="♦︎ ";
+		string BULLET="♦︎ ";
 
 		// Paused is set here, but neither close listener below clears it.
 		Paused = true;
@@ -99,7 +99,7 @@ public partial class Game : MonoBehaviour {
 
 		textObj = new GameObject ();
 		textObj.AddComponent<Text> ().font = Resources.Load<Font> (COMMON_FONT);
-		textObj.GetComponent<Text> ().text = "<color=#eeee00ff>"+HEART+"Game Rule</color>";
+		textObj.GetComponent<Text> ().text = "<color=#eeee00ff>"+BULLET+"Game Rule</color>";
 		textObj.GetComponent<Text> ().alignment = TextAnchor.UpperLeft;
 		textObj.GetComponent<Text> ().color = Color.white;
 		textObj.GetComponent<Text> ().fontSize = 32;
@@ -244,7 +244,7 @@ public partial class Game : MonoBehaviour {
 
 		textObj = new GameObject ();
 		textObj.AddComponent<Text> ().font = Resources.Load<Font> (COMMON_FONT);
-		textObj.GetComponent<Text> ().text = "<color=#eeee00ff>"+HEART+"Scoring</color>";
+		textObj.GetComponent<Text> ().text = "<color=#eeee00ff>"+BULLET+"Scoring</color>";
 		textObj.GetComponent<Text> ().alignment = TextAnchor.UpperLeft;
 		textObj.GetComponent<Text> ().color = Color.white;
 		textObj.GetComponent<Text> ().fontSize = 32;
